@@ -5,7 +5,6 @@ using MelteRel.Infrastructure.Interface;
 using MelteRel.ApplicationBase.Common.Properties;
 using System.IO;
 using OEMFDTContainer.Runtime.Exceptions;
-using MelteRel.ApplicationBase.Common.Settings;
 using System.ComponentModel;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Services;

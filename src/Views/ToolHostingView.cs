@@ -10,6 +10,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 
     using Microsoft.Practices.CompositeUI;
     using Microsoft.Practices.CompositeUI.SmartParts;
+    using Microsoft.Practices.ObjectBuilder;
 
     using MelteRel.ApplicationBase.Common.Properties;
     using MelteRel.ApplicationBase.Interface.Services;
