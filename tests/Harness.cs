@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.Commands;
+using MelteRel.ApplicationBase.Common.Layouts;
+using MelteRel.ApplicationBase.Common.Shell;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Starts the program as Program.Main does, without the message loop, and answers the modal
+    /// dialogs that a job shows through the dialogs themselves.
+    /// </summary>
+    public sealed class Harness : IDisposable
+    {
+        public readonly MelteRelShell Shell;
+        public readonly WorkItem Root;
+
+        /// <summary>Titles and texts of the dialogs answered so far.</summary>
+        public readonly List<string> Dialogs = new List<string>();
+
+        public Harness()
+        {
+            Shell = new MelteRelShell();
+            Root = MelteRel.ApplicationBase.Common.Shell.Program.Start(Shell);
+            Shell.Show();
+            Application.DoEvents();
+        }
+
+        /// <summary>The command whose name ends with the given part, e.g. "::Help::ApplicationHelp".</summary>
+        public Command Command(string nameEnd)
+        {
+            return Root.Commands.Where(c => c.Key.EndsWith(nameEnd)).Select(c => c.Value).Single();
+        }
+
+        /// <summary>
+        /// Runs a job; every modal dialog it opens is recorded and answered by
+        /// <paramref name="answer"/> (by default: closed with its first button's result).
+        /// </summary>
+        public void Run(Action job, Action<Form> answer = null)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form == Shell || !form.Modal || !form.Visible)
+                        continue;
+                    Dialogs.Add(form.Text + ": " + string.Join(" ", AllControls(form).Select(c => c.Text)));
+                    if (answer != null)
+                        answer(form);
+                    else
+                        form.Close();
+                }
+            };
+            timer.Start();
+            try { job(); }
+            finally { timer.Dispose(); }
+            Application.DoEvents();
+        }
+
+        public static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c))
+                    yield return child;
+            }
+        }
+
+        public void Dispose()
+        {
+            Shell.Dispose();
+        }
+    }
+}
