@@ -7,7 +7,6 @@ using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Common.Commands;
 using MelteRel.ApplicationBase.Common.PropertyManagement;
-using MelteRel.ApplicationBase.Common.Services;
 
 namespace MelteRel.ApplicationBase.Common
 {
@@ -31,7 +30,7 @@ namespace MelteRel.ApplicationBase.Common
             RegisterActions();
             WorkItem.Items.AddNew<CommandBuilder>().BuildDefaultCommands();
             WorkItem.Items.AddNew<DefaultCommandHandler>();
-            ((ContextService)ContextService).RegisterContext(new ContextProvider(WorkItem.Items.AddNew<PropertyProvider>()));
+            ContextService.RegisterContext(new ContextProvider(WorkItem.Items.AddNew<PropertyProvider>()));
             StatusBarService.Initialize();
         }
 

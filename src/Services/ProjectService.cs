@@ -342,7 +342,7 @@ namespace MelteRel.ApplicationBase.Common.Services
             isDirty = false;
             lastDTMError = null;
             device.DTMListItem.StateChanged += OnDtmStateChanged;
-            ((ContextService)contextService).RegisterContext(device);
+            contextService.RegisterContext(device);
         }
 
         /// <summary>

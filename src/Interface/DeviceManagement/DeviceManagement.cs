@@ -1,0 +1,4 @@
+// Views/ProjectWizardPresenter.cs imports this namespace; no type of it is needed.
+namespace MelteRel.ApplicationBase.Interface.DeviceManagement
+{
+}

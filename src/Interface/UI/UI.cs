@@ -1,0 +1,4 @@
+// Views/ProjectPropertyView.cs imports this namespace; no type of it is needed.
+namespace MelteRel.ApplicationBase.Interface.UI
+{
+}
