@@ -20,7 +20,7 @@ namespace MelteRel.ApplicationBase.Common.Shell
         /// Format of the help file's path under the program folder; {0} is the file's name.
         /// </summary>
         [ApplicationScopedSetting]
-        [DefaultSettingValue("Data\\Help\\{0}")]
+        [DefaultSettingValue("Data/Help/{0}")]
         public string ApplicationHelpPath
         {
             get { return (string)this["ApplicationHelpPath"]; }
