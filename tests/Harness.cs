@@ -64,6 +64,18 @@ namespace Program.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Pumps messages until the condition holds, or fails after ten seconds.</summary>
+        public void WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
         public static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control c in parent.Controls)

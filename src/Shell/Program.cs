@@ -61,10 +61,10 @@ namespace MelteRel.ApplicationBase.Common.Shell
             root.Services.AddNew<ProjectService, IProjectService>();
 
             root.UIExtensionSites.RegisterSite("MainToolStrip", shell.MainToolStrip);
-            root.UIExtensionSites.RegisterSite("FileToolStripMenuItemTOPSUBMENU", shell.FileMenu.DropDownItems);
+            root.UIExtensionSites.RegisterSite("FileToolStripMenuItemTOPSUBMENU", new TopMenuUIAdapter(shell.FileMenu.DropDownItems));
             root.UIExtensionSites.RegisterSite("ViewToolStripMenuItem", shell.ViewMenu.DropDownItems);
             root.UIExtensionSites.RegisterSite("ToolsToolStripMenuItemDROPDOWN", shell.ToolsMenu.DropDownItems);
-            root.UIExtensionSites.RegisterSite("HelpToolStripMenuItemTOPSUBMENU", shell.HelpMenu.DropDownItems);
+            root.UIExtensionSites.RegisterSite("HelpToolStripMenuItemTOPSUBMENU", new TopMenuUIAdapter(shell.HelpMenu.DropDownItems));
             root.UIExtensionSites.RegisterSite("MainStatusStrip", shell.MainStatusStrip);
 
             new ModuleLoaderService().Load(root, typeof(Program).Assembly);

@@ -38,13 +38,13 @@ namespace JaldeMex.Cet.Shell
             mainStatusStrip.Name = "MainStatusStrip";
             topToolStripPanel.Dock = DockStyle.Top;
             bottomToolStripPanel.Dock = DockStyle.Bottom;
-            topToolStripPanel.Join(mainToolStrip);
+            // The menu is the first row of the top panel and the tool strip the second one.
+            topToolStripPanel.Join(mainMenu, 0);
+            topToolStripPanel.Join(mainToolStrip, 1);
 
-            // The last added control is docked first: the menu above the tool strip panel and the
-            // status strip below the bottom panel.
+            // The last added control is docked first: the status strip below the bottom panel.
             Controls.Add(topToolStripPanel);
             Controls.Add(bottomToolStripPanel);
-            Controls.Add(mainMenu);
             Controls.Add(mainStatusStrip);
             MainMenuStrip = mainMenu;
             AllowDrop = true;
