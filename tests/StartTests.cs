@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Diagnostics;
 using System.Windows.Forms;
+using Microsoft.Win32;
+using MelteRel.ApplicationBase.Common.Services;
+using MelteRel.ApplicationBase.Interface.Services;
 using Microsoft.Practices.CompositeUI.Commands;
 using Xunit;
 
@@ -65,10 +69,47 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ClosingTheWindowRunsTheExitActionAndEndsTheProgram()
+        public void UpdateSoftwareStartsTheUpdateProgramNamedInTheRegistry()
+        {
+            const string key = "SOFTWARE\\Zallanex Electric\\LiveUpdate";
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            string marker = Path.Combine(folder, "arguments.txt");
+            File.WriteAllText(Path.Combine(folder, "update.sh"), "#!/bin/sh\necho \"$@\" > \"" + marker + "\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(folder, "update.sh") + "\"").WaitForExit();
+            using (RegistryKey updater = Registry.LocalMachine.CreateSubKey(key))
+            {
+                updater.SetValue("ApplicationDirectory", folder);
+                updater.SetValue("ApplicationName", "update.sh");
+            }
+            try
+            {
+                using (Harness h = new Harness())
+                {
+                    h.Run(() => h.Shell.HelpMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Update Software ...").PerformClick());
+                    h.WaitFor(() => File.Exists(marker) && File.ReadAllText(marker).Contains("startedByApplication"));
+                }
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheWindowRunsTheExitActionWhichRefusesWhilePropertiesAreUnapplied()
         {
             using (Harness h = new Harness())
             {
+                PropertyService properties = (PropertyService)h.Root.Services.Get<IPropertyService>();
+                properties.IsDirty = true;
+                h.Run(() => h.Shell.Close());
+                Assert.False(h.Shell.IsDisposed);
+                Assert.Contains(h.Dialogs, d => d.StartsWith("Exit: "));
+
+                properties.IsDirty = false;
+                h.Dialogs.Clear();
                 h.Run(() => h.Shell.Close());
                 Assert.True(h.Shell.IsDisposed);
                 Assert.Empty(h.Dialogs);
