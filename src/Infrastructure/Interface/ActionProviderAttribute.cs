@@ -12,7 +12,7 @@ namespace MelteRel.Infrastructure.Interface
         /// <summary>
         /// Initializes a new instance of the <see cref="ActionProviderAttribute"/> class.
         /// </summary>
-        /// <param name="actionId">The catalog id of the action, e.g. "SoMove:\\Common\\PrintAction".</param>
+        /// <param name="actionId">The catalog id of the action.</param>
         public ActionProviderAttribute(string actionId)
         {
             ActionId = actionId;
