@@ -618,7 +618,7 @@ namespace MelteRel.ApplicationBase.Common
             OEMFDTContainer.Runtime.DTMDeviceTypeInfo dtmDeviceTypeInfo = new OEMFDTContainer.Runtime.DTMDeviceTypeInfo(deviceTypeInfo);
             // Valid means only that the DTM's ProgID is registered on this machine; no instance is
             // created.
-            Type objDtm = Type.GetTypeFromProgID(dtmDeviceTypeInfo.DTMProgID);
+            Type objDtm = OEMFDTContainer.Runtime.DtmRegistration.GetTypeFromProgID(dtmDeviceTypeInfo.DTMProgID);
             if (objDtm != null)
             {
                 return true;

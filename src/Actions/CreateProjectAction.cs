@@ -114,7 +114,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     DTMDeviceTypeInfo dtmDeviceTypeInfo = new DTMDeviceTypeInfo(deviceTypeInfo);
                     // Resolves the DTM's COM type from its ProgID. The result is null when the
                     // ProgID is not registered, and then no instance is created.
-                    Type t = Type.GetTypeFromProgID(dtmDeviceTypeInfo.DTMProgID);
+                    Type t = OEMFDTContainer.Runtime.DtmRegistration.GetTypeFromProgID(dtmDeviceTypeInfo.DTMProgID);
                     if (t != null)
                     {
                         Activator.CreateInstance(t);

@@ -146,6 +146,20 @@ namespace MelteRel.ApplicationBase.Common.Commands
 
         #region File Menu
 
+        [CommandHandler("SoMove::File::NewProject")]
+        public void NewProjectCommandHandler(object sender, EventArgs e)
+        {
+            RefreshMainClientArea();
+            ExecuteNullParamAction("SoMove:\\Common\\CreateProjectAction");
+        }
+
+        [CommandHandler("SoMove::File::OpenProject")]
+        public void OpenProjectCommandHandler(object sender, EventArgs e)
+        {
+            RefreshMainClientArea();
+            ExecuteNullParamAction("SoMove:\\Common\\OpenProjectAction");
+        }
+
         [CommandHandler("SoMove::File::CloseProject")]
         public void CloseProjectCommandHandler(object sender, EventArgs e)
         {
