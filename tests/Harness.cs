@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
+using MelteRel.ApplicationBase.Common.Controls;
 using MelteRel.ApplicationBase.Common.Layouts;
+using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.ApplicationBase.Common.Shell;
 using Xunit;
 
@@ -62,6 +65,29 @@ namespace Program.Tests
             try { job(); }
             finally { timer.Dispose(); }
             Application.DoEvents();
+        }
+
+        public IProjectService Projects
+        {
+            get { return Root.Services.Get<IProjectService>(); }
+        }
+
+        /// <summary>
+        /// File > Create Project: picks the device's tile in the wizard and presses its Create (or
+        /// Next, then Create in normal mode) button until the wizard closes.
+        /// </summary>
+        public void CreateProject(string device)
+        {
+            Run(() => Command("::File::NewProject").Execute(), form =>
+            {
+                ThumbNail tile = AllControls(form).OfType<ThumbNail>().FirstOrDefault(t => t.Text == device && t.Visible);
+                if (tile != null && !tile.Selected)
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
+                Button create = AllControls(form).OfType<Button>().Single(b => b.Name == "btnCreateProject");
+                if (create.Enabled)
+                    create.PerformClick();
+            });
+            WaitFor(() => Projects.Project != null);
         }
 
         /// <summary>Pumps messages until the condition holds, or fails after ten seconds.</summary>
