@@ -54,7 +54,9 @@ namespace Program.Tests
                 {
                     if (form == Shell || !form.Modal || !form.Visible)
                         continue;
-                    Dialogs.Add(form.Text + ": " + string.Join(" ", AllControls(form).Select(c => c.Text)));
+                    // Mono's MessageBox draws its text itself and keeps it in a private field.
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Dialogs.Add(form.Text + ": " + (text != null ? text.GetValue(form) + " " : "") + string.Join(" ", AllControls(form).Select(c => c.Text)));
                     if (answer != null)
                         answer(form);
                     else

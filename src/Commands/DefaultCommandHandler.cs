@@ -160,6 +160,13 @@ namespace MelteRel.ApplicationBase.Common.Commands
             ExecuteNullParamAction("SoMove:\\Common\\OpenProjectAction");
         }
 
+        [EventSubscription("HistoryItemSelected")]
+        public void HistoryItemSelectedHandler(object sender, ProjectEventArgs e)
+        {
+            RefreshMainClientArea();
+            ActionCatalog.Execute("SoMove:\\Common\\OpenProjectAction", WorkItem, null, e.Data);
+        }
+
         [CommandHandler("SoMove::File::CloseProject")]
         public void CloseProjectCommandHandler(object sender, EventArgs e)
         {

@@ -25,7 +25,7 @@ namespace MelteRel.ApplicationBase.Common.Services
         private ILookAndFeel lookandFeelService;
         private WorkItem rootWorkItem;
 
-        private const string historyPath = @"c:\History.txt";
+        private const string historyPath = @"c:/History.txt";
         private const int maxHistoryEntries = 10;       // Maximum number of "last visited" entries to store.
         private List<string> historyList;
 
@@ -146,6 +146,9 @@ namespace MelteRel.ApplicationBase.Common.Services
         [EventSubscription("Project.ProjectOpen")]
         public void HistoryUpdate(object sender, ProjectEventArgs e)
         {
+            AddItemToHistoryList(e.Data);
+            SaveHistoryToFile();
+            RefreshHistoryMenus();
         }
 
         public void LoadHistory()
@@ -173,6 +176,8 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         public void SaveHistoryToFile()
         {
+            // Under Mono "c:" is a folder in the working folder: it is made when missing.
+            Directory.CreateDirectory(Path.GetDirectoryName(historyPath));
             using (StreamWriter writer = new StreamWriter(historyPath, false))
             {
                 if (historyList != null && historyList.Count != 0)
@@ -209,7 +214,7 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         private void RefreshHistoryMenus()
         {
-            UIExtensionSite site = rootWorkItem.UIExtensionSites["History"];
+            UIExtensionSite site = rootWorkItem.UIExtensionSites["RecentProjects"];
 
             site.Clear();
 

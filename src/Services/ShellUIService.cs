@@ -233,9 +233,9 @@ namespace MelteRel.ApplicationBase.Common.Services
                 && ((string[])data).Length == 1)
             {
                 string extFile = Path.GetExtension(((string[])data)[0]);
-                // The comparison ignores case, so "plant.XPF" is accepted.
+                // The comparison ignores case, so "plant.ATVP" is accepted.
                 if (extFile != null
-                    && ".xpf".Equals(extFile, StringComparison.OrdinalIgnoreCase))
+                    && Resources.DT_Setting_ProjectExtension.Equals(extFile, StringComparison.OrdinalIgnoreCase))
                 {
                     // Display the copy cursor.
                     e.Effect = DragDropEffects.Copy;
@@ -269,13 +269,14 @@ namespace MelteRel.ApplicationBase.Common.Services
             string[] data = (string[])e.Data.GetData(DataFormats.FileDrop);
             if (data != null &&
                 data.Length == 1)
-                ActionCatalog.Execute("SoMove:\\Common\\DragDropAction", workItem, null, data[0]);
+                ActionCatalog.Execute("SoMove:\\Common\\OpenProjectAction", workItem, null, data[0]);
         }
 
         private void ConfigureShell()
         {
             // The form receives key events before the focused control does.
             handle.KeyPreview = true;
+            handle.AllowDrop = true;
             handle.MainStatusStrip.ImageScalingSize = new Size(16, 16);
             handle.MainMenuStrip.Location = new Point(0, 0);
             handle.MainToolStrip.Location = new Point(3, 24);

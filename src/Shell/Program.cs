@@ -68,6 +68,7 @@ namespace MelteRel.ApplicationBase.Common.Shell
             root.UIExtensionSites.RegisterSite("MainStatusStrip", shell.MainStatusStrip);
 
             new ModuleLoaderService().Load(root, typeof(Program).Assembly);
+            settings.LoadHistory();
 
             shell.Shown += delegate(object sender, EventArgs e)
             {
