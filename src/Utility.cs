@@ -169,6 +169,7 @@ namespace MelteRel.ApplicationBase.Common
                         requestUserDialog.Title = title;
                     }
                     requestUserDialog.Filter = filter;
+                    requestUserDialog.Multiselect = true;
                     requestUserDialog.RestoreDirectory = true;
 
                     DialogResult result = requestUserDialog.ShowDialog(owner);

@@ -39,6 +39,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
         [EventSubscription("Project.ProjectClosed")]
         public void ClearAttachments(object sender, ProjectEventArgs args)
         {
+            base.WorkItem.UIExtensionSites["AttachmentList"].Clear();
         }
 
         /// <summary>
@@ -46,6 +47,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
+        [EventSubscription("Project.ProjectOpen")]
+        [EventSubscription("Project.ProjectCreated")]
         public void UpdateAttachments(object sender, ProjectEventArgs args)
         {
             // The site is looked up even when no project is open. In that case the menu keeps its

@@ -187,6 +187,28 @@ namespace MelteRel.ApplicationBase.Common.Commands
             ExecuteNullParamAction("SoMove:\\Common\\DisplayProjectPropertiesAction");
         }
 
+        /// <summary>
+        /// Changes the open project's password through ModifyProtection; the project takes the
+        /// new protection only when the dialog ends with OK.
+        /// </summary>
+        [CommandHandler("SoMove::File::ModifyPassword")]
+        public void ModifyPasswordCommandHandler(object sender, EventArgs e)
+        {
+            using (ModifyProtection modifyProtection = new ModifyProtection(ProjectService.Project.ProtectionType))
+            {
+                modifyProtection.ProtectionHash = ProjectService.Project.ProtectionHash;
+                modifyProtection.IsCancel = true;
+                modifyProtection.ShowDialog(ShellUIService.GetShellHandle());
+                if (!modifyProtection.IsCancel)
+                {
+                    ProjectService.Project.ProtectionHash = modifyProtection.ProtectionHash;
+                    ProjectService.Project.ProtectionType = modifyProtection.ProtectionType;
+                    ProjectService.Project.IsProtected = modifyProtection.IsProtected;
+                    ProjectService.IsDirty = true;
+                }
+            }
+        }
+
         #endregion
 
         #region Device Menu

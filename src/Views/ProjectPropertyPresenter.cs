@@ -84,6 +84,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             projectPropertiesObject.FileAuthor = this.projectService.Project.Creator;
             projectPropertiesObject.ProtectionType = this.projectService.Project.ProtectionType;
             projectPropertiesObject.ProtectionHash = this.projectService.Project.ProtectionHash;
+            projectPropertiesObject.IsProtected = this.projectService.Project.IsProtected;
             projectPropertiesObject.FileLanguage = this.projectService.Project.Language;
             projectPropertiesObject.FileVersion = this.projectService.Project.Revision;
             projectPropertiesObject.FileComments = this.projectService.Project.Comments;
