@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Practices.CompositeUI.Commands;
@@ -25,6 +26,8 @@ namespace Program.Tests
         private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly Harness h = new Harness();
         private readonly Queue<string[]> picks = new Queue<string[]>();
+        /// <summary>Texts of the system message boxes answered, which draw their text themselves.</summary>
+        private readonly List<string> messages = new List<string>();
 
         public ProjectPropertiesTests()
         {
@@ -91,20 +94,31 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// Runs the command that opens the project properties, and takes one step in the dialog
-        /// each time it waits for the user; file dialogs get the queued picks, message boxes are closed.
+        /// Runs the job and takes one step in its dialog (a form of type main, or holding a control
+        /// of that type) each time the dialog waits for the user; file dialogs get the queued picks,
+        /// message boxes are closed.
         /// </summary>
-        private void Properties(string command, params Action<Form>[] steps)
+        private void Answer(Action job, Type main, params Action<Form>[] steps)
         {
             int step = 0;
-            h.Run(() => h.Command(command).Execute(), form =>
+            h.Run(job, form =>
             {
-                if (!Harness.AllControls(form).OfType<ProjectPropertyView>().Any())
-                    Pick(form, picks.Count > 0 ? picks.Dequeue() : null);
+                if (form.GetType().Name == "MessageBoxForm")
+                {
+                    messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    form.Close();
+                }
+                else if (!main.IsInstanceOfType(form) && !Harness.AllControls(form).Any(main.IsInstanceOfType))
+                    Pick(form, Harness.AllControls(form).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown) ? picks.Dequeue() : null);
                 else if (step < steps.Length && !Application.OpenForms.Cast<Form>().Any(f => f != form && f != h.Shell && f.Modal && f.Visible))
                     steps[step++](form);
             });
             Assert.Equal(steps.Length, step);
+        }
+
+        private void Properties(string command, params Action<Form>[] steps)
+        {
+            Answer(() => h.Command(command).Execute(), typeof(ProjectPropertyView), steps);
         }
 
         private static TextBox SummaryBox(Form form, string caption)
@@ -145,6 +159,198 @@ namespace Program.Tests
                 Assert.Equal("First try", SummaryBox(form, "Comments:").Text);
                 Click(Find<Button>(form, "btnCancel"));
             });
+        }
+
+        [Fact]
+        public void AppliedPropertiesMakeTheProjectDirtyWhileUnappliedDevicePropertiesRefuseSaveAndClose()
+        {
+            SavedProject();
+            Properties("::File::ProjectProperties", form =>
+            {
+                Assert.False(Find<Button>(form, "btnApply").Enabled);
+                SummaryBox(form, "Comments:").Text = "applied";
+                Click(Find<Button>(form, "btnApply"));
+            }, form =>
+            {
+                Assert.False(Find<Button>(form, "btnApply").Enabled);
+                SummaryBox(form, "Comments:").Text = "cancelled";
+                Click(Find<Button>(form, "btnCancel"));
+            });
+            Assert.Equal("applied", h.Projects.Project.Comments);
+            Assert.True(h.Projects.IsDirty);
+
+            ((PropertyService)h.Root.Services.Get<IPropertyService>()).IsDirty = true;
+            h.Run(() => h.Command("::File::Save").Execute());
+            h.Run(() => h.Command("::File::CloseProject").Execute());
+            Assert.Equal(2, h.Dialogs.Count(d => d.Contains(Resources.Message_ApplyBeforeExit)));
+            Assert.True(h.Projects.IsDirty);
+            Assert.NotNull(h.Projects.Project);
+        }
+
+        [Fact]
+        public void EmbeddedFilesAreCopiedSavedInTheProjectFileAndComeBackOnOpen()
+        {
+            string path = SavedProject();
+            string a = File("a.txt", "first"), b = File("b.txt", "second");
+            h.Run(() => h.Command("AttachEmbeddedFile").Execute(), form => Pick(form, a, b));
+            AttachmentInfo[] attached = h.Projects.Project.Attachments.ToArray();
+            Assert.Equal(new[] { "a.txt", "b.txt" }, attached.Select(i => i.Name));
+            Assert.All(attached, i => Assert.Equal(AttachmentType.Embedded, i.AttachmentType));
+            Assert.All(attached, i => Assert.StartsWith(h.Projects.Project.ProjectTempPath, i.Path));
+            Assert.True(h.Projects.IsDirty);
+
+            h.Run(() => h.Command("::File::Save").Execute());
+            string oldCopy = attached[0].Path;
+            System.IO.File.Delete(a);
+            Reopen(path);
+            Assert.False(System.IO.File.Exists(oldCopy));
+            attached = h.Projects.Project.Attachments.ToArray();
+            Assert.Equal(new[] { "a.txt", "b.txt" }, attached.Select(i => i.Name));
+            Assert.Equal("first", System.IO.File.ReadAllText(attached[0].Path));
+            Assert.Equal("second", System.IO.File.ReadAllText(attached[1].Path));
+        }
+
+        [Fact]
+        public void ALinkKeepsTheFilesPathAndAFileLinkedTwiceIsSkipped()
+        {
+            SavedProject();
+            string c = File("c.txt", "linked");
+            h.Run(() => h.Command("::File::AttachFileLink").Execute(), form => Pick(form, c));
+            h.Run(() => h.Command("::File::AttachFileLink").Execute(), form => Pick(form, c));
+            AttachmentInfo link = h.Projects.Project.Attachments.Single();
+            Assert.Equal(AttachmentType.Linked, link.AttachmentType);
+            Assert.Equal(c, link.Path);
+            Assert.Equal(new[] { "c.txt" }, AttachmentList());
+        }
+
+        [Fact]
+        public void TheAttachmentListFollowsTheOpenProjectAndOpensItsEntries()
+        {
+            string path = SavedProject();
+            Assert.Equal(new[] { Resources.Menu_None + " (disabled)" }, AttachmentList());
+            string marker = Path.Combine(folder, "opened");
+            string script = File("open.sh", "#!/bin/sh\ntouch \"" + marker + "\"\n");
+            Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            string gone = File("gone.txt", "soon deleted");
+            h.Run(() => h.Command("::File::AttachFileLink").Execute(), form => Pick(form, script, gone));
+            h.Run(() => h.Command("::File::Save").Execute());
+
+            h.Run(() => h.Command("::File::CloseProject").Execute());
+            Assert.Empty(AttachmentList());
+            h.Run(() => Action("OpenProjectAction", path));
+            Assert.Equal(new[] { "open.sh", "gone.txt" }, AttachmentList());
+
+            ToolStripMenuItem attachments = h.Shell.FileMenu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Attachments...");
+            h.Run(() => attachments.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "open.sh").PerformClick());
+            h.WaitFor(() => System.IO.File.Exists(marker));
+            System.IO.File.Delete(gone);
+            h.Run(() => attachments.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "gone.txt").PerformClick());
+            Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_Attached_FileNotFound));
+        }
+
+        [Fact]
+        public void ManageAttachmentsOpensTheAttachmentsTabWhereRemovingAnEmbeddedFileDeletesItsCopy()
+        {
+            SavedProject();
+            string a = File("a.txt", "first"), d = File("d.txt", "linked");
+            h.Run(() => h.Command("AttachEmbeddedFile").Execute(), form => Pick(form, a));
+            string copy = h.Projects.Project.Attachments.Single().Path;
+            picks.Enqueue(new[] { d });
+            Properties("::File::ManageAttachments", form =>
+            {
+                Assert.Equal("tpAttachment", Find<TabControl>(form).SelectedTab.Name);
+                Click(Find<Button>(form, "btnAttachLink"));
+            }, form =>
+            {
+                DataGridView grid = Find<DataGridView>(form, "dgvAttachment");
+                Assert.Equal(2, grid.Rows.Count);
+                grid.Rows[0].Selected = true;
+                Click(Find<Button>(form, "btnRemove"));
+            }, form => Click(Find<Button>(form, "btnOK")));
+            Assert.False(System.IO.File.Exists(copy));
+            AttachmentInfo link = h.Projects.Project.Attachments.Single();
+            Assert.Equal(d, link.Path);
+            Assert.Equal(new[] { "d.txt" }, AttachmentList());
+        }
+
+        /// <summary>A saved project whose file is protected by the password, open again after it was given.</summary>
+        private string ProtectedProject(string password)
+        {
+            string path = SavedProject();
+            h.Run(() => h.Command("::File::CloseProject").Execute());
+            XmlDocument file = new XmlDocument();
+            file.Load(path);
+            XmlElement protection = (XmlElement)file.DocumentElement.SelectSingleNode("Protection");
+            protection.SetAttribute("type", "Password");
+            protection.SetAttribute("hash", Utility.GetMaskedText(password));
+            file.Save(path);
+            OpenWithPassword(path, password);
+            return path;
+        }
+
+        private void OpenWithPassword(string path, params string[] passwords)
+        {
+            Answer(() => Action("OpenProjectAction", path), typeof(EnterPassword), passwords.Select(p => (Action<Form>)(form =>
+            {
+                Find<TextBox>(form, "txtPassword").Text = p;
+                Click(Find<Button>(form, "btnOk"));
+            })).ToArray());
+        }
+
+        /// <summary>A step in the Change Password dialog: fills its three boxes and presses OK.</summary>
+        private static Action<Form> ChangePassword(string old, string changed, string confirmed)
+        {
+            return form =>
+            {
+                Find<TextBox>(form, "txtOldPassword").Text = old;
+                Find<TextBox>(form, "txtNewPassword").Text = changed;
+                Find<TextBox>(form, "txtConfirmPassword").Text = confirmed;
+                Click(Find<Button>(form, "btnOk"));
+            };
+        }
+
+        [Fact]
+        public void ModifyPasswordChangesThePasswordThatOpeningTheFileAsksFor()
+        {
+            string path = ProtectedProject("old1");
+            Assert.Equal(CommandStatus.Enabled, h.Command("::File::ModifyPassword").Status);
+            Answer(() => h.Command("::File::ModifyPassword").Execute(), typeof(ModifyProtection),
+                   ChangePassword("wrong1", "new2", "new2"), ChangePassword("old1", "new2", "new2"));
+            Assert.Contains(Resources.Message_Password_Incorrect, messages);
+            Assert.Equal(Utility.GetMaskedText("new2"), h.Projects.Project.ProtectionHash);
+            Assert.True(h.Projects.IsDirty);
+
+            h.Run(() => h.Command("::File::Save").Execute());
+            h.Run(() => h.Command("::File::CloseProject").Execute());
+            messages.Clear();
+            OpenWithPassword(path, "old1", "new2");
+            Assert.Contains(Resources.Message_Invalid_Password, messages);
+            Assert.Equal(path, h.Projects.Project.Name);
+        }
+
+        [Fact]
+        public void ThePasswordChangeRefusesASameOrUnconfirmedPasswordAndCancelKeepsTheOldOne()
+        {
+            string path = ProtectedProject("old1");
+            string hash = h.Projects.Project.ProtectionHash;
+            Answer(() => h.Command("::File::ModifyPassword").Execute(), typeof(ModifyProtection),
+                   ChangePassword("old1", "old1", "old1"), ChangePassword("old1", "new2", "new3"), form =>
+                   {
+                       TextBox changed = Find<TextBox>(form, "txtNewPassword");
+                       changed.Text = "new-2";
+                       Assert.Equal(string.Empty, changed.Text);
+                       Click(Find<Button>(form, "btnCancel"));
+                   });
+            Assert.Contains(Resources.Message_Password_Same, messages);
+            Assert.Contains(Resources.Message_Password_DoNotMatch, messages);
+            Assert.Equal(hash, h.Projects.Project.ProtectionHash);
+            Assert.False(h.Projects.IsDirty);
+
+            // Opened locked (Ignore), the project's password cannot be changed.
+            h.Run(() => h.Command("::File::CloseProject").Execute());
+            Answer(() => Action("OpenProjectAction", path), typeof(EnterPassword), form => Click(Find<Button>(form, "btnIgnore")));
+            Assert.NotNull(h.Projects.Project);
+            Assert.Equal(CommandStatus.Disabled, h.Command("::File::ModifyPassword").Status);
         }
     }
 }
