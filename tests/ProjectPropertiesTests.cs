@@ -62,11 +62,11 @@ namespace Program.Tests
             return path;
         }
 
-        private void Reopen(string path, Action<Form> answer = null)
+        private void Reopen(string path)
         {
             h.Run(() => h.Command("::File::CloseProject").Execute());
             Assert.Null(h.Projects.Project);
-            h.Run(() => Action("OpenProjectAction", path), answer);
+            h.Run(() => Action("OpenProjectAction", path));
         }
 
         /// <summary>Answers the file dialog with the given files, or a message box by closing it.</summary>

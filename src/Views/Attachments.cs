@@ -44,7 +44,7 @@ namespace MelteRel.ApplicationBase.Common.Views
     public Attachments()
     {
       InitializeComponent();
-      attachmentTable.Columns.Add("IMG", typeof(Image));
+      attachmentTable.Columns.Add("IMG", typeof(Bitmap));
       attachmentTable.Columns.Add("NAME", typeof(string));
       attachmentTable.Columns.Add("PATH", typeof(string));
     }
