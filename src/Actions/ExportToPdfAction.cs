@@ -112,7 +112,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
             // FileInfo is used only to take the file-name part of the project path, e.g.
             // "C:\work\Line1" gives "Line1".
             FileInfo fileInfo = new FileInfo(projectName);
-            string notifyMessage = string.Format(Resources.Message_TextFileExportedSuccessfully, fileInfo.Name, fileNameInPdf);
+            string notifyMessage = string.Format(Resources.Message_PDFFileExportedSuccessfully, fileInfo.Name, fileNameInPdf);
             DialogResult result = MessageService.Show(notifyMessage,
                                         Resources.Title_Export,
                                         MessageBoxButtons.YesNo,

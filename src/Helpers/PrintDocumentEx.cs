@@ -56,13 +56,20 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             base.OnPrintPage(e);
             this.pageNumber++;
             Graphics g = e.Graphics;
+            if (!this.PrintController.IsPreview)
+            {
+                // A printer's graphics lay out text in points (Mono's printing draws it there):
+                // the page is set in points, scaled so that the margins stay in hundredths of an inch.
+                g.PageUnit = GraphicsUnit.Point;
+                g.ScaleTransform(0.72f, 0.72f);
+            }
             RectangleF bounds = e.MarginBounds;
             using (Font font = new Font(FontFamily.GenericSansSerif, 9f))
             using (Font headingFont = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold))
             using (StringFormat right = new StringFormat())
             {
                 right.Alignment = StringAlignment.Far;
-                float lineHeight = font.GetHeight(g);
+                float lineHeight = font.GetHeight(100f);
 
                 // Header and footer sit in the top and bottom margins.
                 float headerTop = bounds.Top - 2 * lineHeight;

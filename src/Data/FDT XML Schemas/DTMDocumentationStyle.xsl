@@ -22,7 +22,7 @@
         <h2><xsl:value-of select="$caption/@DeviceInformation" /></h2>
         <table border="1" cellpadding="2" cellspacing="0">
           <tr><th align="left"><xsl:value-of select="$caption/@DeviceType" /></th><td><xsl:value-of select="@fdt:deviceTypeId" /></td></tr>
-          <tr><th align="left"><xsl:value-of select="$caption/@DeviceName" /></th><td><xsl:value-of select="fdt:VersionInformation/@name" /></td></tr>
+          <tr><th align="left"><xsl:value-of select="$caption/@DeviceName" /></th><td><xsl:value-of select="@fdt:name" /></td></tr>
           <tr><th align="left"><xsl:value-of select="$caption/@Description" /></th><td><xsl:value-of select="@fdt:descriptor" /></td></tr>
           <tr><th align="left"><xsl:value-of select="$caption/@Vendor" /></th><td><xsl:value-of select="fdt:VersionInformation/@vendor" /></td></tr>
           <tr><th align="left"><xsl:value-of select="$caption/@Manufacturer" /></th><td><xsl:value-of select="@fdt:manufacturerId" /></td></tr>
