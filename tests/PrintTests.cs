@@ -69,6 +69,8 @@ namespace Program.Tests
             HashSet<Form> answered = new HashSet<Form>();
             return form =>
             {
+                if (!form.IsHandleCreated)
+                    return;
                 if (form.Text != "Save As")
                 {
                     PressOk(form);
@@ -132,11 +134,11 @@ namespace Program.Tests
                 Assert.True(page.Landscape);
 
                 // 60 mm is 170 points from the page's left edge.
-                Assert.InRange(LeftOf(Print(h), "Device"), 165, 175);
+                Assert.InRange(LeftOf(Print(h), "NewDrive"), 165, 175);
 
                 string pdf = NewFile(".pdf");
                 h.Run(() => h.Command("::File::ExportToPDF").Execute(), SaveAs(pdf));
-                Assert.InRange(LeftOf(pdf, "Device"), 165, 175);
+                Assert.InRange(LeftOf(pdf, "Copyright"), 165, 175);
                 Assert.Matches(@"Page size: +84\d(\.\d+)? x 59\d", Process.Start(new ProcessStartInfo("pdfinfo", pdf) { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd());
             }
         }
@@ -291,7 +293,7 @@ namespace Program.Tests
         {
             using (Harness h = new Harness())
             {
-                h.CreateProject("LXM32 Servo Drive");
+                h.CreateProject("ATV12 Drive");
                 h.Dialogs.Clear();
                 MelteRel.ApplicationBase.Common.Services.PropertyService properties = (MelteRel.ApplicationBase.Common.Services.PropertyService)h.Root.Services.Get<IPropertyService>();
                 properties.IsDirty = true;
@@ -305,7 +307,7 @@ namespace Program.Tests
                 h.Run(() => h.Command("::File::WiringDiagram").Execute(), form =>
                 {
                     parameters = Harness.AllControls(form).OfType<ListView>().Single();
-                    Assert.Equal("PPV", parameters.Items[0].SubItems[1].Text);
+                    Assert.Equal("NPR", parameters.Items[0].SubItems[1].Text);
                     form.Close();
                 });
                 Assert.Equal("Wiring diagram: ", h.Dialogs.Single());

@@ -147,6 +147,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                             WorkItem.Workspaces["ModalWindows"].Close(wizard);
                         }
                         WorkItem.SmartParts.Remove(wizard);
+                        wizard.Dispose();
                         wizard = null;
 
                     }

@@ -30,7 +30,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
         }
 
         /// <summary>
-        /// Lays out the HTML on pages of the settings' paper size, orientation and left margin.
+        /// Lays out the HTML on pages of the settings' paper size, orientation and margins.
         /// Without a valid printer behind the page settings, the paper size is not known and A4
         /// portrait is used.
         /// </summary>
@@ -48,7 +48,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 
             double width = A4_WIDTH;
             double height = A4_HEIGHT;
-            double margin = DEFAULT_MARGIN;
+            double left = DEFAULT_MARGIN, top = DEFAULT_MARGIN, right = DEFAULT_MARGIN, bottom = DEFAULT_MARGIN;
             PageSettings page = this.settings.PageSettings;
             if (page != null && page.PrinterSettings.IsValid)
             {
@@ -61,11 +61,14 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                     width = height;
                     height = swap;
                 }
-                margin = page.Margins.Left * POINTS_PER_HUNDREDTH_INCH;
+                left = page.Margins.Left * POINTS_PER_HUNDREDTH_INCH;
+                top = page.Margins.Top * POINTS_PER_HUNDREDTH_INCH;
+                right = page.Margins.Right * POINTS_PER_HUNDREDTH_INCH;
+                bottom = page.Margins.Bottom * POINTS_PER_HUNDREDTH_INCH;
             }
 
             PdfDocument document = new PdfDocument();
-            document.AddTextPages(lines, width, height, margin);
+            document.AddTextPages(lines, width, height, left, top, right, bottom);
             return document;
         }
     }

@@ -32,11 +32,11 @@ namespace Syncfusion.Pdf
         }
 
         /// <summary>
-        /// Sets the lines on new pages of the given size (in points, 1/72 inch) inside the margin,
+        /// Sets the lines on new pages of the given size (in points, 1/72 inch) inside the margins,
         /// adding pages as they fill. Long lines wrap; a tab moves to the next multiple of 16
         /// characters. Returns the number of pages added.
         /// </summary>
-        public int AddTextPages(IEnumerable<string> lines, double pageWidth, double pageHeight, double margin)
+        public int AddTextPages(IEnumerable<string> lines, double pageWidth, double pageHeight, double left, double top, double right, double bottom)
         {
             XFont font = new XFont("Courier New", FontSize);
             double lineHeight = font.GetHeight();
@@ -49,7 +49,7 @@ namespace Syncfusion.Pdf
                 string text = ExpandTabs(line.TrimEnd('\r'));
                 do
                 {
-                    if (graphics == null || y + lineHeight > pageHeight - margin)
+                    if (graphics == null || y + lineHeight > pageHeight - bottom)
                     {
                         if (graphics != null)
                         {
@@ -59,13 +59,13 @@ namespace Syncfusion.Pdf
                         page.Width = XUnit.FromPoint(pageWidth);
                         page.Height = XUnit.FromPoint(pageHeight);
                         graphics = XGraphics.FromPdfPage(page);
-                        columns = Math.Max(1, (int)((pageWidth - 2 * margin) / graphics.MeasureString("M", font).Width));
-                        y = margin;
+                        columns = Math.Max(1, (int)((pageWidth - left - right) / graphics.MeasureString("M", font).Width));
+                        y = top;
                         added++;
                     }
                     string part = text.Length > columns ? text.Substring(0, columns) : text;
                     text = text.Substring(part.Length);
-                    graphics.DrawString(part, font, XBrushes.Black, new XPoint(margin, y + lineHeight * 0.8));
+                    graphics.DrawString(part, font, XBrushes.Black, new XPoint(left, y + lineHeight * 0.8));
                     y += lineHeight;
                 }
                 while (text.Length > 0);
