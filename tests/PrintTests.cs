@@ -119,7 +119,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void PageSetupKeepsMarginsAndOrientationForThePrintThePreviewAndThePdf()
+        public void PageSetupKeepsMarginsAndOrientationForThePrintAndThePdf()
         {
             using (Harness h = new Harness())
             {
