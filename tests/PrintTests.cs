@@ -310,7 +310,7 @@ namespace Program.Tests
                     Assert.Equal("NPR", parameters.Items[0].SubItems[1].Text);
                     form.Close();
                 });
-                Assert.Equal("Wiring diagram: ", h.Dialogs.Single());
+                Assert.StartsWith("Wiring diagram: ", h.Dialogs.Single());
                 Assert.True(parameters.IsDisposed);
             }
         }

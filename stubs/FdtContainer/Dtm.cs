@@ -14,9 +14,9 @@ namespace OEMFDTContainer.Runtime
     /// namespace, the identification attributes on it, one fdt:VersionInformation, and one
     /// DocumentGroup (fdt:name) per parameter group holding a DocumentVariable per parameter with
     /// its unit (fdt:EnumeratorEntry) and range (fdt:LowerRange, fdt:UpperRange). A device type
-    /// marked parameterTables="true" in the catalog adds the vendor's tables (WriteParameterTables).
+    /// marked parameterTables="true" in the catalog adds the vendor's tables (DtmParameterTables.cs).
     /// </summary>
-    internal sealed class DtmDocumentation : IDtmDocumentation
+    internal sealed partial class DtmDocumentation : IDtmDocumentation
     {
         private const string Dns = "x-schema:DTMDocumentationSchema.xml";
         private const string Fdt = "x-schema:FDTDataTypesSchema.xml";
@@ -87,65 +87,6 @@ namespace OEMFDTContainer.Runtime
             return text.ToString();
         }
 
-        /// <summary>
-        /// The vendor's own tables, outside any namespace, that some DTMs add to their
-        /// documentation: the device's configuration (TopologyInfo) and one ParameterTable whose
-        /// NestedTable per group holds a Parameter per parameter, one cell (colId, value) per column.
-        /// </summary>
-        private void WriteParameterTables(XmlWriter w, string label)
-        {
-            XmlElement protocol = (XmlElement)deviceType.SelectSingleNode("Protocol");
-            WriteTopologyInfo(w, "Device", deviceType.GetAttribute("name"));
-            WriteTopologyInfo(w, "Communication", protocol == null ? string.Empty : protocol.GetAttribute("name"));
-            WriteTopologyInfo(w, "DTM", deviceType.GetAttribute("dtmName") + " " + deviceType.GetAttribute("version"));
-
-            string[][] columns =
-            {
-                new[] { "Code", "Code", "name" }, new[] { "LongLabel", "Long Label", "descriptor" },
-                new[] { "CurrentValue", "Current Value", "value" }, new[] { "DefaultValue", "Default Value", "value" },
-                new[] { "MinValue", "Min Value", "min" }, new[] { "MaxValue", "Max Value", "max" }
-            };
-            w.WriteStartElement("ParameterTable", string.Empty);
-            w.WriteAttributeString("label", label);
-            w.WriteStartElement("TableHeader", string.Empty);
-            foreach (string[] column in columns)
-            {
-                w.WriteStartElement("ColumnHeader", string.Empty);
-                w.WriteAttributeString("id", column[0]);
-                w.WriteAttributeString("label", column[1]);
-                w.WriteEndElement();
-            }
-            w.WriteEndElement();
-            foreach (XmlElement group in deviceType.SelectNodes("Group"))
-            {
-                w.WriteStartElement("NestedTable", string.Empty);
-                w.WriteAttributeString("label", group.GetAttribute("name"));
-                foreach (XmlElement parameter in group.SelectNodes("Parameter"))
-                {
-                    w.WriteStartElement("Parameter", string.Empty);
-                    foreach (string[] column in columns)
-                    {
-                        string value = parameter.GetAttribute(column[2]);
-                        w.WriteStartElement("Cell", string.Empty);
-                        w.WriteAttributeString("colId", column[0]);
-                        w.WriteAttributeString("value", column[2] == "value" ? value + " " + parameter.GetAttribute("unit") : value);
-                        w.WriteEndElement();
-                    }
-                    w.WriteEndElement();
-                }
-                w.WriteEndElement();
-            }
-            w.WriteEndElement();
-        }
-
-        private static void WriteTopologyInfo(XmlWriter w, string descriptor, string value)
-        {
-            w.WriteStartElement("TopologyInfo", string.Empty);
-            w.WriteAttributeString("descriptor", descriptor);
-            w.WriteAttributeString("value", value);
-            w.WriteEndElement();
-        }
-
         private static void WriteRange(XmlWriter w, string name, string number)
         {
             w.WriteStartElement("fdt", name, Fdt);
@@ -197,24 +138,6 @@ namespace OEMFDTContainer.Runtime
             {
                 view.Dispose();
                 view = null;
-            }
-        }
-
-        /// <summary>
-        /// Shows the user interface in a dialog of the DTM's own, owned by the active window, and
-        /// closes it when the user closes the dialog.
-        /// </summary>
-        public void ShowOwnWindow(string caption)
-        {
-            using (Form form = new Form())
-            {
-                form.Text = caption;
-                form.ClientSize = new System.Drawing.Size(560, 300);
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.ShowInTaskbar = false;
-                form.Controls.Add(GetUserInterface());
-                form.ShowDialog(Form.ActiveForm);
-                OnWindowClosed();
             }
         }
     }

@@ -142,8 +142,7 @@ namespace OEMFDTContainer.Runtime
 
         /// <summary>
         /// Runs a function of the DTM. A function with a user interface asks the frame for a
-        /// window, and shows it in a dialog of its own when the frame opens none. Returns false
-        /// when the DTM has no such function.
+        /// window. Returns false when the DTM has no such function.
         /// </summary>
         bool ExecuteFunction(string functionId);
     }
@@ -257,11 +256,7 @@ namespace OEMFDTContainer.Runtime
                     {
                         string dtmId = item.DTMDeviceTypeInfo.DeviceTypeInfo.Id;
                         string caption = item.environment.GetWindowCaption(dtmId, function.Name, false);
-                        DtmWindow window = new DtmWindow(item.DTMDeviceTypeInfo.DeviceTypeInfo.Element);
-                        if (item.environment.OpenWindow(dtmId, caption, false, true, window) == null)
-                        {
-                            window.ShowOwnWindow(caption);
-                        }
+                        item.environment.OpenWindow(dtmId, caption, false, true, new DtmWindow(item.DTMDeviceTypeInfo.DeviceTypeInfo.Element));
                     }
                 }
                 finally
