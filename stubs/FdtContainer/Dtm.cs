@@ -13,9 +13,10 @@ namespace OEMFDTContainer.Runtime
     /// The documentation part of a DTM. The XML has the root FDT in the DTM documentation
     /// namespace, the identification attributes on it, one fdt:VersionInformation, and one
     /// DocumentGroup (fdt:name) per parameter group holding a DocumentVariable per parameter with
-    /// its unit (fdt:EnumeratorEntry) and range (fdt:LowerRange, fdt:UpperRange).
+    /// its unit (fdt:EnumeratorEntry) and range (fdt:LowerRange, fdt:UpperRange). A device type
+    /// marked parameterTables="true" in the catalog adds the vendor's tables (DtmParameterTables.cs).
     /// </summary>
-    internal sealed class DtmDocumentation : IDtmDocumentation
+    internal sealed partial class DtmDocumentation : IDtmDocumentation
     {
         private const string Dns = "x-schema:DTMDocumentationSchema.xml";
         private const string Fdt = "x-schema:FDTDataTypesSchema.xml";
@@ -45,6 +46,7 @@ namespace OEMFDTContainer.Runtime
                 w.WriteAttributeString("dtmi", "deviceTypeInformation", Dtmi, deviceType.GetAttribute("deviceTypeInformation"));
                 w.WriteAttributeString("fdt", "date", Fdt, deviceType.GetAttribute("date"));
                 w.WriteAttributeString("fdt", "classificationId", Fdt, deviceType.GetAttribute("classificationId"));
+                w.WriteAttributeString("fdt", "name", Fdt, deviceType.GetAttribute("name"));
 
                 w.WriteStartElement("fdt", "VersionInformation", Fdt);
                 w.WriteAttributeString("name", deviceType.GetAttribute("dtmName"));
@@ -75,6 +77,10 @@ namespace OEMFDTContainer.Runtime
                         w.WriteEndElement();
                     }
                     w.WriteEndElement();
+                }
+                if (deviceType.GetAttribute("parameterTables") == "true")
+                {
+                    WriteParameterTables(w, function == null ? functionCall : function.GetAttribute("name"));
                 }
                 w.WriteEndElement();
             }
