@@ -142,6 +142,13 @@ namespace MelteRel.ApplicationBase.Common.Commands
             ExecuteNullParamAction("SoMove:\\Common\\DisplayExternalToolsWindowAction");
         }
 
+        [CommandHandler("SoMove::Tools::UpdateCatalog")]
+        public void UpdateCatalogCommandHandler(object sender, EventArgs e)
+        {
+            RefreshMainClientArea();
+            ExecuteNullParamAction("SoMove:\\Common\\UpdateCatalogAction");
+        }
+
         #endregion
 
         #region File Menu

@@ -12,10 +12,11 @@ using MelteRel.Infrastructure.Interface;
 using System;
 using JaldeMex.Cet.LookAndFeel;
 using System.Windows.Forms;
+using OEMFDTContainer.Runtime.Callbacks;
 
 namespace MelteRel.ApplicationBase.Common.PropertyManagement
 {
-    public class PropertyProvider : IPropertyProvider
+    public class PropertyProvider : IPropertyProvider, IPropertyCallback
     {
         #region consts
 
@@ -137,7 +138,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
                         if (ProjectService != null && ProjectService.ActiveProject != null)
                         {
                             string projectName = ProjectService.Project.Name;
-                            int i = projectName.LastIndexOf("\\");
+                            int i = projectName.LastIndexOf(Path.DirectorySeparatorChar);
 
                             projectName = projectName.Substring(i + 1);
                             projectName = projectName.Substring(0, projectName.IndexOf("."));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelteRel.ApplicationBase.Interface.Services;
+using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 
 namespace MelteRel.ApplicationBase.Common.Services
@@ -26,6 +27,11 @@ namespace MelteRel.ApplicationBase.Common.Services
         {
             return DTMCatalog.Load().Where(d => d.RequiredProtocols != null &&
                 d.RequiredProtocols.Any(p => string.Equals(p.ProtocolID, protocolId, StringComparison.OrdinalIgnoreCase))).ToArray();
+        }
+
+        public void UpdateCatalog(EventHandler<ProgressEventArgs> progress)
+        {
+            DTMCatalog.Update(progress);
         }
 
         #endregion

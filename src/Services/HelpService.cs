@@ -18,6 +18,7 @@ using MelteRel.ApplicationBase.Interface.Services;
 using JaldeMex.Cet.LookAndFeel;
 using System.Collections;
 using System.Globalization;
+using OEMFDTContainer.Runtime.DTMCatalogData;
 
 #endregion
 
@@ -280,7 +281,8 @@ namespace MelteRel.ApplicationBase.Common.Services
         CultureInfo ci = Thread.CurrentThread.CurrentUICulture;
         int locId = ci.LCID;
         
-        string path = null; 
+        // The DTM's help menu XML, kept in the FDT container's catalog.
+        string path = DTMCatalog.GetHelp(dtmName, locId);
         
         if (String.IsNullOrEmpty(path))
         {

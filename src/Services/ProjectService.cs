@@ -7,10 +7,12 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Common.ProjectManagement;
 using MelteRel.ApplicationBase.Common.Properties;
+using MelteRel.ApplicationBase.Common.Views;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Exceptions;
 using MelteRel.ApplicationBase.Interface.Helpers;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
+using MelteRel.ApplicationBase.Interface.PropertyManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
@@ -45,7 +47,7 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         #endregion
 
-        private readonly EnvironmentCallBack environment = new EnvironmentCallBack();
+        private EnvironmentCallBack environment;
         private WorkItem workItem;
         private IContextService contextService;
         private IPropertyService propertyService;
@@ -57,10 +59,17 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         #region Service Dependencies
 
+        /// <summary>
+        /// The DTMs' windows are shown in this work item's "ModalWindows" workspace.
+        /// </summary>
         [ServiceDependency]
         public WorkItem WorkItem
         {
-            set { workItem = value; }
+            set
+            {
+                workItem = value;
+                environment = new EnvironmentCallBack(new DeviceWindowHost(value));
+            }
         }
 
         [ServiceDependency(Required = true, Type = typeof(IContextService))]
@@ -342,6 +351,9 @@ namespace MelteRel.ApplicationBase.Common.Services
             isDirty = false;
             lastDTMError = null;
             device.DTMListItem.StateChanged += OnDtmStateChanged;
+            // The DTM reads and reports properties through the application's "FDT" context.
+            IContext applicationContext = contextService.GetContext("FDT");
+            environment.FrameProperties = applicationContext == null ? null : applicationContext.GetPropertyProvider() as IPropertyCallback;
             contextService.RegisterContext(device);
         }
 

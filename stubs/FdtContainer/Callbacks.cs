@@ -97,7 +97,7 @@ namespace OEMFDTContainer.Runtime.Callbacks
     /// The frame's environment callback: hands the DTMs' GUI requests to the current GUI, which
     /// is the default one unless another was set for a while.
     /// </summary>
-    public class EnvironmentCallBack : IEnvironmentGui
+    public partial class EnvironmentCallBack : IEnvironmentGui
     {
         private readonly IEnvironmentGui defaultGui;
         private IEnvironmentGui gui;

@@ -150,7 +150,7 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
     /// <summary>
     /// Entry point to the device catalog.
     /// </summary>
-    public static class DTMCatalog
+    public static partial class DTMCatalog
     {
         /// <summary>
         /// The catalog file: FdtContainer/DeviceCatalog.xml beside the container assembly (its

@@ -92,47 +92,93 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>
-    /// The user interface of a DTM function: a list of the device type's parameters.
+    /// The user interface of a DTM function: a list of the device type's parameters, under the
+    /// DTM's tool bar (when the frame's ShowArea asks for it) with its connection buttons and the
+    /// frame's project and tool, read from the frame's properties.
     /// </summary>
     internal sealed class DtmWindow : IEnvironmentWindowCallback
     {
+        private readonly DTMListItem item;
         private readonly XmlElement deviceType;
-        private ListView view;
+        private Panel view;
+        private ToolStripButton connect;
+        private ToolStripButton disconnect;
 
-        public DtmWindow(XmlElement deviceType)
+        public DtmWindow(DTMListItem item)
         {
-            this.deviceType = deviceType;
+            this.item = item;
+            deviceType = item.DTMDeviceTypeInfo.DeviceTypeInfo.Element;
         }
 
         public Control GetUserInterface()
         {
             if (view == null)
             {
-                view = new ListView { View = View.Details, Dock = DockStyle.Fill, FullRowSelect = true };
-                view.Columns.Add("Group", 100);
-                view.Columns.Add("Name", 100);
-                view.Columns.Add("Descriptor", 220);
-                view.Columns.Add("Value", 80);
-                view.Columns.Add("Unit", 60);
+                ListView list = new ListView { View = View.Details, Dock = DockStyle.Fill, FullRowSelect = true };
+                list.Columns.Add("Group", 100);
+                list.Columns.Add("Name", 100);
+                list.Columns.Add("Descriptor", 220);
+                list.Columns.Add("Value", 80);
+                list.Columns.Add("Unit", 60);
                 foreach (XmlElement parameter in deviceType.SelectNodes("Group/Parameter"))
                 {
-                    view.Items.Add(new ListViewItem(new[]
+                    list.Items.Add(new ListViewItem(new[]
                     {
                         ((XmlElement)parameter.ParentNode).GetAttribute("name"), parameter.GetAttribute("name"),
                         parameter.GetAttribute("descriptor"), parameter.GetAttribute("value"), parameter.GetAttribute("unit")
                     }));
                 }
+                connect = new ToolStripButton("Connect", null, delegate { item.Connect(); });
+                disconnect = new ToolStripButton("Disconnect", null, delegate { item.Disconnect(); });
+                ToolStrip toolBar = new ToolStrip();
+                toolBar.Items.AddRange(new ToolStripItem[] { connect, disconnect, new ToolStripSeparator(), new ToolStripLabel(GetFrameText()) });
+                toolBar.Visible = item.ShowsArea("ToolBar");
+                view = new Panel { Dock = DockStyle.Fill };
+                view.Controls.Add(list);
+                view.Controls.Add(toolBar);
+                item.StateChanged += OnStateChanged;
+                OnStateChanged(item, System.EventArgs.Empty);
             }
             return view;
         }
 
         public void OnWindowClosed()
         {
+            item.NotifyFrame(DTMListItem.OperationText, string.Empty);
             if (view != null)
             {
+                item.StateChanged -= OnStateChanged;
                 view.Dispose();
                 view = null;
             }
+        }
+
+        private void OnStateChanged(object sender, System.EventArgs e)
+        {
+            bool connected = item.State == DTMStateEnum.Offline_Connected || item.State == DTMStateEnum.Online;
+            connect.Enabled = !connected;
+            disconnect.Enabled = connected;
+        }
+
+        /// <summary>
+        /// "Project (password protected) - Tool V1.0", from the frame's properties.
+        /// </summary>
+        private string GetFrameText()
+        {
+            string text = item.GetFrameProperty("ProjectName") ?? string.Empty;
+            if (item.GetFrameProperty("ProjectPasswordEnabled") == "true")
+            {
+                text += " (password protected)";
+            }
+            string tool = item.GetFrameProperty("ToolIdentification");
+            if (!string.IsNullOrEmpty(tool))
+            {
+                XmlDocument document = new XmlDocument();
+                document.LoadXml(tool);
+                text += " - " + document.SelectSingleNode("ToolIdentification/Name/@value").Value + " V" +
+                        document.SelectSingleNode("ToolIdentification/Version/@value").Value;
+            }
+            return text;
         }
     }
 }

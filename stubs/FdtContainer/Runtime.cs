@@ -159,7 +159,7 @@ namespace OEMFDTContainer.Runtime
     /// A DTM instance in the frame's DTM list, for one device of a project. It keeps the DTM's
     /// state between the proxies opened on it.
     /// </summary>
-    public class DTMListItem
+    public partial class DTMListItem
     {
         private readonly EnvironmentCallBack environment;
         private object dtm;
@@ -256,19 +256,29 @@ namespace OEMFDTContainer.Runtime
                     {
                         string dtmId = item.DTMDeviceTypeInfo.DeviceTypeInfo.Id;
                         string caption = item.environment.GetWindowCaption(dtmId, function.Name, false);
-                        item.environment.OpenWindow(dtmId, caption, false, true, new DtmWindow(item.DTMDeviceTypeInfo.DeviceTypeInfo.Element));
+                        // The frame shows the running function until the window closes.
+                        item.NotifyFrame(OperationText, function.Name);
+                        item.environment.OpenWindow(dtmId, caption, false, true, new DtmWindow(item));
                     }
                 }
                 finally
                 {
-                    item.SetState(previous);
+                    // A state the function's window set (a connection) stays.
+                    if (item.State == DTMStateEnum.Busy)
+                    {
+                        item.SetState(previous);
+                    }
                 }
                 return true;
             }
 
             public void GoOffline(bool force)
             {
-                item.SetState(DTMStateEnum.Offline);
+                if (item.State != DTMStateEnum.Offline)
+                {
+                    item.SetState(DTMStateEnum.Offline);
+                    item.ReportConnection();
+                }
             }
 
             public void Dispose()

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 
 namespace MelteRel.ApplicationBase.Interface.Services
@@ -17,5 +19,10 @@ namespace MelteRel.ApplicationBase.Interface.Services
         /// Returns the device types that require the protocol with the given id.
         /// </summary>
         IEnumerable<DeviceTypeInfo> QueryForDeviceTypeRequiringProtocol(string protocolId);
+
+        /// <summary>
+        /// Updates the catalog from the installed DTMs, reporting each step to the progress handler.
+        /// </summary>
+        void UpdateCatalog(EventHandler<ProgressEventArgs> progress);
     }
 }
