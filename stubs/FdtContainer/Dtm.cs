@@ -144,7 +144,6 @@ namespace OEMFDTContainer.Runtime
 
         public void OnWindowClosed()
         {
-            item.NotifyFrame(DTMListItem.OperationText, string.Empty);
             if (view != null)
             {
                 item.StateChanged -= OnStateChanged;

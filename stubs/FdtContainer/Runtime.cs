@@ -256,9 +256,10 @@ namespace OEMFDTContainer.Runtime
                     {
                         string dtmId = item.DTMDeviceTypeInfo.DeviceTypeInfo.Id;
                         string caption = item.environment.GetWindowCaption(dtmId, function.Name, false);
-                        // The frame shows the running function until the window closes.
+                        // The frame shows the running function while it opens the function's window.
                         item.NotifyFrame(OperationText, function.Name);
                         item.environment.OpenWindow(dtmId, caption, false, true, new DtmWindow(item));
+                        item.NotifyFrame(OperationText, string.Empty);
                     }
                 }
                 finally
