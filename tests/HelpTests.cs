@@ -44,42 +44,48 @@ namespace Program.Tests
         public void F1TutorialsAndTheWizardsHelpOpenTheHelpFileOfTheUILanguage()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
-            using (Harness h = new Harness())
+            try
             {
-                WithoutEnglishHelp(() =>
+                using (Harness h = new Harness())
                 {
-                    h.Run(() =>
+                    WithoutEnglishHelp(() =>
                     {
-                        PressF1(h.Shell);
-                        Application.DoEvents();
+                        h.Run(() =>
+                        {
+                            PressF1(h.Shell);
+                            Application.DoEvents();
+                        });
+                        Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
+
+                        h.Dialogs.Clear();
+                        h.Run(() => h.Command("::Help::ShowTutorials").Execute());
+                        Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
+
+                        h.Dialogs.Clear();
+                        bool helped = false;
+                        h.Run(() => h.Command("::File::NewProject").Execute(), form =>
+                        {
+                            Button help = Harness.AllControls(form).OfType<Button>().FirstOrDefault(b => b.Name == "btnHelp");
+                            if (help != null && !helped)
+                                form.BeginInvoke((Action)delegate { help.PerformClick(); form.Close(); });
+                            else if (help == null)
+                                form.Close();
+                            helped = true;
+                        });
+                        Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
+
+                        // In French the French file opens.
+                        h.Dialogs.Clear();
+                        Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
+                        h.Run(() => h.Command("::Help::ShowTutorials").Execute());
+                        Assert.Empty(h.Dialogs);
                     });
-                    Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
-
-                    h.Dialogs.Clear();
-                    h.Run(() => h.Command("::Help::ShowTutorials").Execute());
-                    Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
-
-                    h.Dialogs.Clear();
-                    bool helped = false;
-                    h.Run(() => h.Command("::File::NewProject").Execute(), form =>
-                    {
-                        Button help = Harness.AllControls(form).OfType<Button>().FirstOrDefault(b => b.Name == "btnHelp");
-                        if (help != null && !helped)
-                            form.BeginInvoke((Action)delegate { help.PerformClick(); form.Close(); });
-                        else if (help == null)
-                            form.Close();
-                        helped = true;
-                    });
-                    Assert.Contains(h.Dialogs, d => d.Contains("Help file is not found!"));
-
-                    // In French the French file opens.
-                    h.Dialogs.Clear();
-                    Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
-                    h.Run(() => h.Command("::Help::ShowTutorials").Execute());
-                    Assert.Empty(h.Dialogs);
-                });
+                }
             }
-            Thread.CurrentThread.CurrentUICulture = culture;
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
+            }
         }
 
         [Fact]
