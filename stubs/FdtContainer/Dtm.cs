@@ -154,9 +154,8 @@ namespace OEMFDTContainer.Runtime
 
         private void OnStateChanged(object sender, System.EventArgs e)
         {
-            bool connected = item.State == DTMStateEnum.Offline_Connected || item.State == DTMStateEnum.Online;
-            connect.Enabled = !connected;
-            disconnect.Enabled = connected;
+            connect.Enabled = !item.IsConnected;
+            disconnect.Enabled = item.IsConnected;
         }
 
         /// <summary>

@@ -99,13 +99,18 @@ namespace OEMFDTContainer.Runtime
         }
 
         /// <summary>
+        /// Whether the DTM is connected to its device, also while it is busy running a function.
+        /// </summary>
+        internal bool IsConnected { get; private set; }
+
+        /// <summary>
         /// Shows the connection state in the frame's connection area, green while connected.
         /// </summary>
         internal void ReportConnection()
         {
-            bool connected = State == DTMStateEnum.Offline_Connected || State == DTMStateEnum.Online;
-            NotifyFrame(ConnectionText, connected ? "Connected" : "Disconnected");
-            NotifyFrame(ConnectionColor, connected ? "0,128,0" : "192,0,0");
+            IsConnected = State == DTMStateEnum.Offline_Connected || State == DTMStateEnum.Online;
+            NotifyFrame(ConnectionText, IsConnected ? "Connected" : "Disconnected");
+            NotifyFrame(ConnectionColor, IsConnected ? "0,128,0" : "192,0,0");
         }
     }
 }
