@@ -100,7 +100,8 @@ namespace OEMFDTContainer.Runtime
     {
         private readonly DTMListItem item;
         private readonly XmlElement deviceType;
-        private Panel view;
+        private ListView view;
+        private Panel frame;
         private ToolStripButton connect;
         private ToolStripButton disconnect;
 
@@ -114,45 +115,44 @@ namespace OEMFDTContainer.Runtime
         {
             if (view == null)
             {
-                ListView list = new ListView { View = View.Details, Dock = DockStyle.Fill, FullRowSelect = true };
-                list.Columns.Add("Group", 100);
-                list.Columns.Add("Name", 100);
-                list.Columns.Add("Descriptor", 220);
-                list.Columns.Add("Value", 80);
-                list.Columns.Add("Unit", 60);
+                view = new ListView { View = View.Details, Dock = DockStyle.Fill, FullRowSelect = true };
+                view.Columns.Add("Group", 100);
+                view.Columns.Add("Name", 100);
+                view.Columns.Add("Descriptor", 220);
+                view.Columns.Add("Value", 80);
+                view.Columns.Add("Unit", 60);
                 foreach (XmlElement parameter in deviceType.SelectNodes("Group/Parameter"))
                 {
-                    list.Items.Add(new ListViewItem(new[]
+                    view.Items.Add(new ListViewItem(new[]
                     {
                         ((XmlElement)parameter.ParentNode).GetAttribute("name"), parameter.GetAttribute("name"),
                         parameter.GetAttribute("descriptor"), parameter.GetAttribute("value"), parameter.GetAttribute("unit")
                     }));
                 }
-                connect = new ToolStripButton("Connect", null, delegate { item.Connect(); });
-                disconnect = new ToolStripButton("Disconnect", null, delegate { item.Disconnect(); });
+                connect = new ToolStripButton("Connect", null, delegate { item.Connect(); ShowConnection(); });
+                disconnect = new ToolStripButton("Disconnect", null, delegate { item.Disconnect(); ShowConnection(); });
                 ToolStrip toolBar = new ToolStrip();
                 toolBar.Items.AddRange(new ToolStripItem[] { connect, disconnect, new ToolStripSeparator(), new ToolStripLabel(GetFrameText()) });
                 toolBar.Visible = item.ShowsArea("ToolBar");
-                view = new Panel { Dock = DockStyle.Fill };
-                view.Controls.Add(list);
-                view.Controls.Add(toolBar);
-                item.StateChanged += OnStateChanged;
-                OnStateChanged(item, System.EventArgs.Empty);
+                frame = new Panel { Dock = DockStyle.Fill };
+                frame.Controls.Add(view);
+                frame.Controls.Add(toolBar);
+                ShowConnection();
             }
-            return view;
+            return frame;
         }
 
         public void OnWindowClosed()
         {
             if (view != null)
             {
-                item.StateChanged -= OnStateChanged;
                 view.Dispose();
+                frame.Dispose();
                 view = null;
             }
         }
 
-        private void OnStateChanged(object sender, System.EventArgs e)
+        private void ShowConnection()
         {
             connect.Enabled = !item.IsConnected;
             disconnect.Enabled = item.IsConnected;
