@@ -98,16 +98,23 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>
-    /// The user interface of a DTM function: a list of the device type's parameters.
+    /// The user interface of a DTM function: a list of the device type's parameters, under the
+    /// DTM's tool bar (when the frame's ShowArea asks for it) with its connection buttons and the
+    /// frame's project and tool, read from the frame's properties.
     /// </summary>
     internal sealed class DtmWindow : IEnvironmentWindowCallback
     {
+        private readonly DTMListItem item;
         private readonly XmlElement deviceType;
         private ListView view;
+        private Panel frame;
+        private ToolStripButton connect;
+        private ToolStripButton disconnect;
 
-        public DtmWindow(XmlElement deviceType)
+        public DtmWindow(DTMListItem item)
         {
-            this.deviceType = deviceType;
+            this.item = item;
+            deviceType = item.DTMDeviceTypeInfo.DeviceTypeInfo.Element;
         }
 
         public Control GetUserInterface()
@@ -128,8 +135,17 @@ namespace OEMFDTContainer.Runtime
                         parameter.GetAttribute("descriptor"), parameter.GetAttribute("value"), parameter.GetAttribute("unit")
                     }));
                 }
+                connect = new ToolStripButton("Connect", null, delegate { item.Connect(); ShowConnection(); });
+                disconnect = new ToolStripButton("Disconnect", null, delegate { item.Disconnect(); ShowConnection(); });
+                ToolStrip toolBar = new ToolStrip();
+                toolBar.Items.AddRange(new ToolStripItem[] { connect, disconnect, new ToolStripSeparator(), new ToolStripLabel(GetFrameText()) });
+                toolBar.Visible = item.ShowsArea("ToolBar");
+                frame = new Panel { Dock = DockStyle.Fill };
+                frame.Controls.Add(view);
+                frame.Controls.Add(toolBar);
+                ShowConnection();
             }
-            return view;
+            return frame;
         }
 
         public void OnWindowClosed()
@@ -137,8 +153,36 @@ namespace OEMFDTContainer.Runtime
             if (view != null)
             {
                 view.Dispose();
+                frame.Dispose();
                 view = null;
             }
+        }
+
+        private void ShowConnection()
+        {
+            connect.Enabled = !item.IsConnected;
+            disconnect.Enabled = item.IsConnected;
+        }
+
+        /// <summary>
+        /// "Project (password protected) - Tool V1.0", from the frame's properties.
+        /// </summary>
+        private string GetFrameText()
+        {
+            string text = item.GetFrameProperty("ProjectName") ?? string.Empty;
+            if (item.GetFrameProperty("ProjectPasswordEnabled") == "true")
+            {
+                text += " (password protected)";
+            }
+            string tool = item.GetFrameProperty("ToolIdentification");
+            if (!string.IsNullOrEmpty(tool))
+            {
+                XmlDocument document = new XmlDocument();
+                document.LoadXml(tool);
+                text += " - " + document.SelectSingleNode("ToolIdentification/Name/@value").Value + " V" +
+                        document.SelectSingleNode("ToolIdentification/Version/@value").Value;
+            }
+            return text;
         }
     }
 }
