@@ -17,14 +17,23 @@ namespace Program.Tests
     /// Printing and export of a project's documentation: print (to the PDF printer of CUPS), print
     /// preview, page setup, printer settings, PDF, text and CSV export, wiring diagram.
     /// </summary>
-    public class PrintTests
+    public class PrintTests : IDisposable
     {
+        private readonly List<string> files = new List<string>();
+
+        public void Dispose()
+        {
+            foreach (string file in files.Where(File.Exists))
+                File.Delete(file);
+        }
+
         /// <summary>Where the PDF printer (cups-pdf) writes the user's jobs.</summary>
         private static readonly string PrintedFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 
-        private static string NewFile(string extension)
+        private string NewFile(string extension)
         {
-            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+            files.Add(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension));
+            return files[files.Count - 1];
         }
 
         /// <summary>The PDF's text as pdftotext lays it out; with bbox, its words with their places.</summary>
