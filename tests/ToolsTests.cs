@@ -109,22 +109,37 @@ namespace Program.Tests
         {
             using (Harness h = new Harness())
             {
-                List<string> seen = new List<string>();
-                Timer sample = new Timer { Interval = 10 };
-                sample.Tick += delegate
-                {
-                    CatalogUpdater updater = Application.OpenForms.OfType<CatalogUpdater>().FirstOrDefault();
-                    if (updater != null)
-                        seen.Add(Harness.AllControls(updater).OfType<Label>().Single().Text + " " + Harness.AllControls(updater).OfType<ProgressBar>().Single().Value);
-                };
-                sample.Start();
+                UpdaterWatch watch = new UpdaterWatch();
+                Application.AddMessageFilter(watch);
                 h.Run(() => h.Shell.ToolsMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Update &Catalog...").PerformClick(), form => { });
-                sample.Dispose();
-                Assert.Equal("Modbus TCP Communication 100", seen.Last());
+                Application.RemoveMessageFilter(watch);
+                Assert.Equal(new[] { "Modbus TCP Communication 100" }, watch.Seen);
                 Assert.Empty(Application.OpenForms.OfType<CatalogUpdater>());
 
                 h.CreateProject("LXM32 Servo Drive");
                 Assert.Equal(CommandStatus.Disabled, h.Command("::Tools::UpdateCatalog").Status);
+            }
+        }
+
+        /// <summary>What the catalog updater's window shows when it closes.</summary>
+        private class UpdaterWatch : IMessageFilter
+        {
+            public readonly List<string> Seen = new List<string>();
+            private CatalogUpdater watched;
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                Control control = Control.FromHandle(m.HWnd);
+                CatalogUpdater updater = control == null ? null : control.FindForm() as CatalogUpdater;
+                if (updater != null && updater != watched)
+                {
+                    watched = updater;
+                    updater.FormClosing += delegate
+                    {
+                        Seen.Add(Harness.AllControls(updater).OfType<Label>().Single().Text + " " + Harness.AllControls(updater).OfType<ProgressBar>().Single().Value);
+                    };
+                }
+                return false;
             }
         }
 
