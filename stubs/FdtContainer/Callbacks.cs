@@ -102,9 +102,8 @@ namespace OEMFDTContainer.Runtime.Callbacks
         private readonly IEnvironmentGui defaultGui;
         private IEnvironmentGui gui;
 
-        /// <param name="defaultGui">The frame's own GUI, or null: then windows are shown in a dialog
-        /// of the container's (<see cref="DtmDialogWindow"/>), dialog requests are refused (null)
-        /// and message boxes are shown with <see cref="MessageBox"/>.</param>
+        /// <param name="defaultGui">The frame's own GUI, or null: then window and dialog requests
+        /// are refused (null) and message boxes are shown with <see cref="MessageBox"/>.</param>
         public EnvironmentCallBack(IEnvironmentGui defaultGui = null)
         {
             this.defaultGui = defaultGui;
@@ -133,7 +132,7 @@ namespace OEMFDTContainer.Runtime.Callbacks
 
         public IEnvironmentWindow OpenWindow(string dtmID, string caption, bool captionIsApplicationID, bool sizable, IEnvironmentWindowCallback callback)
         {
-            return gui == null ? DtmDialogWindow.Show(caption, callback) : gui.OpenWindow(dtmID, caption, captionIsApplicationID, sizable, callback);
+            return gui == null ? null : gui.OpenWindow(dtmID, caption, captionIsApplicationID, sizable, callback);
         }
 
         public DTMDialog.ResultMessageEnum ShowDialog(string dtmID, string text, string caption, DTMDialog.MessageButtonsEnum buttons,
