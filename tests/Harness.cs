@@ -8,6 +8,7 @@ using Microsoft.Practices.CompositeUI.Commands;
 using MelteRel.ApplicationBase.Common.Controls;
 using MelteRel.ApplicationBase.Common.Layouts;
 using MelteRel.ApplicationBase.Interface.Services;
+using MelteRel.Infrastructure.Interface.Services;
 using MelteRel.ApplicationBase.Common.Shell;
 using Xunit;
 
@@ -54,9 +55,8 @@ namespace Program.Tests
                 {
                     if (form == Shell || !form.Modal || !form.Visible)
                         continue;
-                    // Mono's MessageBox draws its text itself and keeps it in a private field.
-                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    Dialogs.Add(form.Text + ": " + (text != null ? text.GetValue(form) + " " : "") + string.Join(" ", AllControls(form).Select(c => c.Text)));
+                    string text = MessageText(form);
+                    Dialogs.Add(form.Text + ": " + (text != null ? text + " " : "") + string.Join(" ", AllControls(form).Select(c => c.Text)));
                     if (answer != null)
                         answer(form);
                     else
@@ -84,12 +84,44 @@ namespace Program.Tests
             {
                 ThumbNail tile = AllControls(form).OfType<ThumbNail>().FirstOrDefault(t => t.Text == device && t.Visible);
                 if (tile != null && !tile.Selected)
-                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
+                    Click(tile);
                 Button create = AllControls(form).OfType<Button>().Single(b => b.Name == "btnCreateProject");
                 if (create.Enabled)
                     create.PerformClick();
             });
             WaitFor(() => Projects.Project != null);
+        }
+
+        /// <summary>Runs the catalog action "SoMove:\\Common\\<paramref name="action"/>" on the target.</summary>
+        public void Execute(string action, object target)
+        {
+            Root.Services.Get<IActionCatalogService>().Execute("SoMove:\\Common\\" + action, Root, null, target);
+        }
+
+        /// <summary>Mono's MessageBox draws its text itself and keeps it in a private field: that text, or null for another form.</summary>
+        public static string MessageText(Form form)
+        {
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text == null ? null : (string)text.GetValue(form);
+        }
+
+        /// <summary>The file name box of a file dialog, or null for another form.</summary>
+        public static ComboBox FileNameBox(Form form)
+        {
+            return AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+        }
+
+        /// <summary>Types the path into a file dialog and presses its Open or Save button.</summary>
+        public static void Pick(Form form, string path)
+        {
+            FileNameBox(form).Text = path;
+            AllControls(form).OfType<Button>().Single(b => b.Visible && (b.Text == "Open" || b.Text == "Save")).PerformClick();
+        }
+
+        /// <summary>Raises the control's Click, as a mouse click on it does.</summary>
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
         }
 
         /// <summary>Pumps messages until the condition holds, or fails after ten seconds.</summary>

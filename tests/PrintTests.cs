@@ -87,9 +87,8 @@ namespace Program.Tests
                 }
                 if (!answered.Add(form))
                     return;
-                ComboBox[] boxes = Harness.AllControls(form).OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
-                boxes.Single(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = filterIndex;
-                boxes.Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                Harness.AllControls(form).OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = filterIndex;
+                Harness.FileNameBox(form).Text = file;
                 Button save = Harness.AllControls(form).OfType<Button>().Single(b => b.Text == "Save");
                 form.BeginInvoke((Action)save.PerformClick);
             };

@@ -47,17 +47,12 @@ namespace Program.Tests
             return path;
         }
 
-        private void Action(string action, object target)
-        {
-            h.Root.Services.Get<IActionCatalogService>().Execute("SoMove:\\Common\\" + action, h.Root, null, target);
-        }
-
         /// <summary>A new project saved as a file of the test's folder.</summary>
         private string SavedProject()
         {
             h.CreateProject("LXM32 Servo Drive");
             string path = Path.Combine(folder, "project.atvp");
-            Action("SaveAsProjectAction", path);
+            h.Execute("SaveAsProjectAction", path);
             Assert.False(h.Projects.IsNew);
             return path;
         }
@@ -66,13 +61,13 @@ namespace Program.Tests
         {
             h.Run(() => h.Command("::File::CloseProject").Execute());
             Assert.Null(h.Projects.Project);
-            h.Run(() => Action("OpenProjectAction", path));
+            h.Run(() => h.Execute("OpenProjectAction", path));
         }
 
         /// <summary>Answers the file dialog with the given files, or a message box by closing it.</summary>
         private static void Pick(Form form, params string[] files)
         {
-            ComboBox fileName = Harness.AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            ComboBox fileName = Harness.FileNameBox(form);
             if (fileName == null || files == null)
             {
                 form.Close();
@@ -105,11 +100,11 @@ namespace Program.Tests
             {
                 if (form.GetType().Name == "MessageBoxForm")
                 {
-                    messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    messages.Add(Harness.MessageText(form));
                     form.Close();
                 }
                 else if (!main.IsInstanceOfType(form) && !Harness.AllControls(form).Any(main.IsInstanceOfType))
-                    Pick(form, Harness.AllControls(form).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown) ? picks.Dequeue() : null);
+                    Pick(form, Harness.FileNameBox(form) != null ? picks.Dequeue() : null);
                 else if (step < steps.Length && !Application.OpenForms.Cast<Form>().Any(f => f != form && f != h.Shell && f.Modal && f.Visible))
                     steps[step++](form);
             });
@@ -237,7 +232,7 @@ namespace Program.Tests
 
             h.Run(() => h.Command("::File::CloseProject").Execute());
             Assert.Empty(AttachmentList());
-            h.Run(() => Action("OpenProjectAction", path));
+            h.Run(() => h.Execute("OpenProjectAction", path));
             Assert.Equal(new[] { "open.sh", "gone.txt" }, AttachmentList());
 
             ToolStripMenuItem attachments = h.Shell.FileMenu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Attachments...");
@@ -290,7 +285,7 @@ namespace Program.Tests
 
         private void OpenWithPassword(string path, params string[] passwords)
         {
-            Answer(() => Action("OpenProjectAction", path), typeof(EnterPassword), passwords.Select(p => (Action<Form>)(form =>
+            Answer(() => h.Execute("OpenProjectAction", path), typeof(EnterPassword), passwords.Select(p => (Action<Form>)(form =>
             {
                 Find<TextBox>(form, "txtPassword").Text = p;
                 Click(Find<Button>(form, "btnOk"));
@@ -348,7 +343,7 @@ namespace Program.Tests
 
             // Opened locked (Ignore), the project's password cannot be changed.
             h.Run(() => h.Command("::File::CloseProject").Execute());
-            Answer(() => Action("OpenProjectAction", path), typeof(EnterPassword), form => Click(Find<Button>(form, "btnIgnore")));
+            Answer(() => h.Execute("OpenProjectAction", path), typeof(EnterPassword), form => Click(Find<Button>(form, "btnIgnore")));
             Assert.NotNull(h.Projects.Project);
             Assert.Equal(CommandStatus.Disabled, h.Command("::File::ModifyPassword").Status);
         }

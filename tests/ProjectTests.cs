@@ -50,30 +50,13 @@ namespace Program.Tests
             Harness.AllControls(form).OfType<Button>().First(b => b.Visible && b.Text.Replace("&", "") == text.Replace("&", "")).PerformClick();
         }
 
-        /// <summary>Types the path into a file dialog and presses its Open or Save button.</summary>
-        private static void Pick(Form form, string path)
-        {
-            Harness.AllControls(form).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-            Press(form, Harness.AllControls(form).OfType<Button>().Any(b => b.Text == "Save") ? "Save" : "Open");
-        }
-
-        private static bool IsFileDialog(Form form)
-        {
-            return Harness.AllControls(form).Any(c => c.Text == "File name:");
-        }
-
-        private void Execute(Harness h, string action, object target)
-        {
-            h.Root.Services.Get<IActionCatalogService>().Execute("SoMove:\\Common\\" + action, h.Root, null, target);
-        }
-
         /// <summary>Creates a project of the device, saves it in the test folder and closes it.</summary>
         private string SavedProject(Harness h, string name)
         {
             string path = Path.Combine(folder, name + Resources.DT_Setting_ProjectExtension);
             h.CreateProject("LXM32 Servo Drive");
-            Execute(h, "SaveAsProjectAction", path);
-            Execute(h, "CloseProjectAction", null);
+            h.Execute("SaveAsProjectAction", path);
+            h.Execute("CloseProjectAction", null);
             Assert.Null(h.Projects.Project);
             return path;
         }
@@ -113,7 +96,7 @@ namespace Program.Tests
                 {
                     ThumbNail tile = Harness.AllControls(form).OfType<ThumbNail>().FirstOrDefault(t => t.Text == "ATV12 Drive" && t.Visible);
                     if (tile != null && !tile.Selected)
-                        typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
+                        Harness.Click(tile);
                     if (Harness.AllControls(form).OfType<DeviceView2>().Any(v => v.Visible))
                     {
                         topology = true;
@@ -156,7 +139,7 @@ namespace Program.Tests
                         if (Application.OpenForms.OfType<PSMessageBoxView>().Any())
                             return;
                         if (!tile.Selected)
-                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
+                            Harness.Click(tile);
                         // Create shows its message from inside the click, so it is pressed after this tick.
                         if (!refused)
                             form.BeginInvoke(new Action(() => Press(form, Resources.Command_Create)));
@@ -180,7 +163,7 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 string path = SavedProject(h, "drive");
-                Execute(h, "OpenProjectAction", path);
+                h.Execute("OpenProjectAction", path);
                 Assert.Equal(path, h.Projects.Project.Name);
                 Assert.False(h.Projects.IsNew);
                 Assert.Equal("ZE-LXM32", DeviceTypeId(h));
@@ -203,15 +186,15 @@ namespace Program.Tests
                 File.WriteAllText(text, "text");
                 h.Run(() => h.Command("::File::OpenProject").Execute(), form =>
                 {
-                    if (IsFileDialog(form))
-                        Pick(form, text);
+                    if (Harness.FileNameBox(form) != null)
+                        Harness.Pick(form, text);
                     else
                         Press(form, "OK");
                 });
                 Assert.Contains(h.Dialogs, d => d.Contains(string.Format(Resources.Message_OpenFileInvalidExtention, ".txt")));
                 Assert.Null(h.Projects.Project);
 
-                h.Run(() => h.Command("::File::OpenProject").Execute(), form => Pick(form, path));
+                h.Run(() => h.Command("::File::OpenProject").Execute(), form => Harness.Pick(form, path));
                 Assert.Equal(path, h.Projects.Project.Name);
             }
         }
@@ -249,7 +232,7 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 path = SavedProject(h, "drive");
-                Execute(h, "OpenProjectAction", path);
+                h.Execute("OpenProjectAction", path);
             }
             using (Harness h = new Harness())
             {
@@ -269,9 +252,9 @@ namespace Program.Tests
             {
                 Assert.Equal(older, RecentMenu(h).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
                 string path = SavedProject(h, "drive");
-                Execute(h, "OpenProjectAction", path);
-                Execute(h, "CloseProjectAction", null);
-                Execute(h, "OpenProjectAction", path);
+                h.Execute("OpenProjectAction", path);
+                h.Execute("CloseProjectAction", null);
+                h.Execute("OpenProjectAction", path);
 
                 string[] expected = new[] { path }.Concat(older.Take(9)).ToArray();
                 Assert.Equal(expected, RecentMenu(h).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
@@ -287,13 +270,13 @@ namespace Program.Tests
                 string path = SavedProject(h, "drive");
                 string notAProject = Path.Combine(folder, "text.atvp");
                 File.WriteAllText(notAProject, "not a project");
-                h.Run(() => Execute(h, "OpenProjectAction", notAProject));
+                h.Run(() => h.Execute("OpenProjectAction", notAProject));
                 Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_InvalidProjectFileFormat));
                 Assert.Null(h.Projects.Project);
 
                 h.Dialogs.Clear();
                 File.WriteAllText(path, File.ReadAllText(path).Replace("version=\"1.0.0.0\"", "version=\"2.0.0.0\""));
-                h.Run(() => Execute(h, "OpenProjectAction", path));
+                h.Run(() => h.Execute("OpenProjectAction", path));
                 Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_FileCompatibility));
                 Assert.Null(h.Projects.Project);
             }
@@ -308,19 +291,19 @@ namespace Program.Tests
                 File.WriteAllText(path, File.ReadAllText(path).Replace("<Protection type=\"None\" hash=\"\"",
                     "<Protection type=\"Password\" hash=\"" + Utility.GetMaskedText("secret1") + "\""));
 
-                h.Run(() => Execute(h, "OpenProjectAction", path), form => Press(form, Resources.Command_Cancel));
+                h.Run(() => h.Execute("OpenProjectAction", path), form => Press(form, Resources.Command_Cancel));
                 Assert.Null(h.Projects.Project);
 
-                h.Run(() => Execute(h, "OpenProjectAction", path), form => Press(form, Resources.Command_Ignore));
+                h.Run(() => h.Execute("OpenProjectAction", path), form => Press(form, Resources.Command_Ignore));
                 Assert.Equal(path, h.Projects.Project.Name);
                 Assert.Equal(CommandStatus.Enabled, h.Command("::File::UnlockProject").Status);
                 Assert.Equal(CommandStatus.Disabled, h.Command("::File::ModifyPassword").Status);
                 Assert.Equal(CommandStatus.Disabled, h.Command("::File::Save").Status);
-                Execute(h, "CloseProjectAction", null);
+                h.Execute("CloseProjectAction", null);
 
                 h.Dialogs.Clear();
                 string typed = "wrong";
-                h.Run(() => Execute(h, "OpenProjectAction", path), form =>
+                h.Run(() => h.Execute("OpenProjectAction", path), form =>
                 {
                     if (!(form is EnterPassword))
                     {
@@ -347,7 +330,7 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 h.CreateProject("LXM32 Servo Drive");
-                h.Run(() => h.Command("::File::Save").Execute(), form => Pick(form, Path.Combine(folder, "first")));
+                h.Run(() => h.Command("::File::Save").Execute(), form => Harness.Pick(form, Path.Combine(folder, "first")));
                 string path = Path.Combine(folder, "first.atvp");
                 Assert.True(File.Exists(path));
                 Assert.Equal(path, h.Projects.Project.Name);
@@ -362,7 +345,7 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 string path = SavedProject(h, "drive");
-                Execute(h, "OpenProjectAction", path);
+                h.Execute("OpenProjectAction", path);
                 h.Projects.Project.Comments = "rewritten";
                 h.Projects.IsDirty = true;
                 h.WaitFor(() => h.Shell.Text.EndsWith(" - drive.atvp*"));
@@ -372,7 +355,7 @@ namespace Program.Tests
 
                 File.SetAttributes(path, FileAttributes.ReadOnly);
                 h.Projects.IsDirty = true;
-                h.Run(() => h.Command("::File::Save").Execute(), form => Pick(form, Path.Combine(folder, "copy")));
+                h.Run(() => h.Command("::File::Save").Execute(), form => Harness.Pick(form, Path.Combine(folder, "copy")));
                 Assert.Equal(Path.Combine(folder, "copy.atvp"), h.Projects.Project.Name);
                 Assert.Contains("rewritten", File.ReadAllText(Path.Combine(folder, "copy.atvp")));
             }
@@ -384,8 +367,8 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 string path = SavedProject(h, "drive");
-                Execute(h, "OpenProjectAction", path);
-                h.Run(() => h.Command("::File::SaveAs").Execute(), form => Pick(form, Path.Combine(folder, "other.atvp")));
+                h.Execute("OpenProjectAction", path);
+                h.Run(() => h.Command("::File::SaveAs").Execute(), form => Harness.Pick(form, Path.Combine(folder, "other.atvp")));
                 Assert.Equal(Path.Combine(folder, "other.atvp"), h.Projects.Project.Name);
                 Assert.Contains("ZE-LXM32", File.ReadAllText(Path.Combine(folder, "other.atvp")));
             }

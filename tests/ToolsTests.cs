@@ -19,19 +19,6 @@ namespace Program.Tests
     {
         private static readonly string ToolSettings = Path.Combine(Application.CommonAppDataPath, "ToolHostSettings.xml");
 
-        /// <summary>The file name box of an open file dialog, or null for another dialog.</summary>
-        private static ComboBox FileNameBox(Form form)
-        {
-            return Harness.AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
-        }
-
-        /// <summary>Picks the file in an open file dialog.</summary>
-        private static void PickFile(Form form, string file)
-        {
-            FileNameBox(form).Text = file;
-            Harness.AllControls(form).OfType<Button>().Single(b => b.Text.Replace("&", "") == "Open").PerformClick();
-        }
-
         private static Button ToolButton(Form form, string name)
         {
             return Harness.AllControls(form).OfType<Button>().Single(b => b.Name == name);
@@ -54,8 +41,8 @@ namespace Program.Tests
                         form.BeginInvoke(use, form);
                     used = true;
                 }
-                else if (FileNameBox(form) != null)
-                    PickFile(form, picks.Dequeue());
+                else if (Harness.FileNameBox(form) != null)
+                    Harness.Pick(form, picks.Dequeue());
                 else
                     form.Close();
             });
