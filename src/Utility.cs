@@ -377,13 +377,14 @@ namespace MelteRel.ApplicationBase.Common
                     // hIcon.
                     NativeMethods.SHGetFileInfo(fileData.FullName, 0, ref FilesInfo, (uint)Marshal.SizeOf(FilesInfo), Win32Types.ShellFileGetAttributesFlags.SHGFI_ICON | Win32Types.ShellFileGetAttributesFlags.SHGFI_SMALLICON);
 
-                    // This is null when the file is missing or any step throws.
+                    // This is null when the file is missing.
                     extractedImage = Icon.FromHandle(FilesInfo.hIcon);
                 }
             }
             catch
             {
-
+                // The shell call fails off Windows: the file's associated icon stands in.
+                extractedImage = Icon.ExtractAssociatedIcon(fileName);
             }
 
             return extractedImage;

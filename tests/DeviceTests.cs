@@ -194,7 +194,7 @@ namespace Program.Tests
                 // The desktop opens the file; where it has no program for it, the user is told.
                 h.Dialogs.Clear();
                 h.Run(() => entry.PerformClick());
-                Assert.All(h.Dialogs, d => Assert.Contains("no application is associated", d));
+                Assert.Contains(h.Dialogs, d => d.Contains("no application is associated"));
 
                 h.Projects.CloseProject(true);
                 Assert.DoesNotContain(h.Shell.HelpMenu.DropDownItems.Cast<ToolStripItem>(), i => i.Text == "LXM32 User Manual");

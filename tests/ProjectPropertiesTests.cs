@@ -246,7 +246,7 @@ namespace Program.Tests
         [Fact]
         public void ManageAttachmentsOpensTheAttachmentsTabWhereRemovingAnEmbeddedFileDeletesItsCopy()
         {
-            SavedProject();
+            string path = SavedProject();
             string a = File("a.txt", "first"), d = File("d.txt", "linked");
             h.Run(() => h.Command("AttachEmbeddedFile").Execute(), form => Pick(form, a));
             string copy = h.Projects.Project.Attachments.Single().Path;
@@ -266,6 +266,20 @@ namespace Program.Tests
             AttachmentInfo link = h.Projects.Project.Attachments.Single();
             Assert.Equal(d, link.Path);
             Assert.Equal(new[] { "d.txt" }, AttachmentList());
+
+            // Cancel keeps the removed file in the project, and Save leaves out its deleted copy.
+            h.Run(() => h.Command("AttachEmbeddedFile").Execute(), form => Pick(form, a));
+            Properties("::File::ManageAttachments", form =>
+            {
+                DataGridView grid = Find<DataGridView>(form, "dgvAttachment");
+                grid.ClearSelection();
+                grid.Rows[1].Selected = true;
+                Click(Find<Button>(form, "btnRemove"));
+            }, form => Click(Find<Button>(form, "btnCancel")));
+            Assert.Equal(2, h.Projects.Project.Attachments.Count);
+            h.Run(() => h.Command("::File::Save").Execute());
+            Assert.DoesNotContain("a.txt", System.IO.File.ReadAllText(path));
+            Assert.Contains("d.txt", System.IO.File.ReadAllText(path));
         }
 
         /// <summary>A saved project whose file is protected by the password, open again after it was given.</summary>

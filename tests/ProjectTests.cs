@@ -92,8 +92,10 @@ namespace Program.Tests
             using (Harness h = new Harness())
             {
                 bool topology = false;
+                string[] tiles = null;
                 h.Run(() => h.Command("::File::NewProject").Execute(), form =>
                 {
+                    tiles = tiles ?? Harness.AllControls(form).OfType<ThumbNail>().Select(t => t.Text).ToArray();
                     ThumbNail tile = Harness.AllControls(form).OfType<ThumbNail>().FirstOrDefault(t => t.Text == "ATV12 Drive" && t.Visible);
                     if (tile != null && !tile.Selected)
                         Harness.Click(tile);
@@ -105,6 +107,7 @@ namespace Program.Tests
                     Press(form, topology ? Resources.Command_CreateInNormalMode : Resources.Command_Next);
                 });
                 Assert.True(topology);
+                Assert.Equal(new[] { "ATV12 Drive", "LXM32 Servo Drive" }, tiles);
                 Assert.Equal("ZE-ATV12", DeviceTypeId(h));
                 Assert.Equal(CommandStatus.Enabled, h.Command("::File::SaveAs").Status);
             }
@@ -270,6 +273,15 @@ namespace Program.Tests
                 string path = SavedProject(h, "drive");
                 string notAProject = Path.Combine(folder, "text.atvp");
                 File.WriteAllText(notAProject, "not a project");
+                h.Run(() => h.Execute("OpenProjectAction", notAProject));
+                Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_InvalidProjectFileFormat));
+                Assert.Null(h.Projects.Project);
+
+                h.Dialogs.Clear();
+                XmlDocument noMachine = new XmlDocument();
+                noMachine.Load(path);
+                noMachine.DocumentElement.RemoveChild(noMachine.DocumentElement.SelectSingleNode("Machine"));
+                noMachine.Save(notAProject);
                 h.Run(() => h.Execute("OpenProjectAction", notAProject));
                 Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_InvalidProjectFileFormat));
                 Assert.Null(h.Projects.Project);

@@ -179,15 +179,22 @@ namespace Program.Tests
             {
                 CountingAction action = h.Root.Items.AddNew<CountingAction>();
                 string shown = null;
+                bool watched = false;
                 h.Run(() => action.Run(false), form =>
                 {
-                    if (shown == null)
-                        CloseBox(form);
-                    shown = shown ?? form.Text + " " + Harness.AllControls(form).OfType<ProgressBar>().Single().Value;
+                    if (watched)
+                        return;
+                    watched = true;
+                    CloseBox(form);
+                    // What the viewer shows as the action closes it.
+                    form.FormClosing += delegate
+                    {
+                        shown = form.Text + " " + string.Join(" ", Harness.AllControls(form).OfType<Label>().Select(l => l.Text)) + " " + Harness.AllControls(form).OfType<ProgressBar>().Single().Value;
+                    };
                 });
                 Assert.Equal(50, action.Steps);
                 Assert.True(action.Succeeded);
-                Assert.StartsWith(" Count ", shown);
+                Assert.Equal(" Count 100% Step 50 100", shown);
                 Assert.Empty(Application.OpenForms.OfType<ProgressViewer>());
 
                 // The close box of a cancellable action's viewer cancels it.

@@ -6,13 +6,12 @@ namespace MelteRel.ApplicationBase.Common.Services
 {
     /// <summary>
     /// The action catalog: action implementations by id, with the general conditions every
-    /// action must pass and the conditions of single actions.
+    /// action must pass.
     /// </summary>
     public class ActionCatalogService : IActionCatalogService
     {
         private readonly Dictionary<string, ActionDelegate> actions = new Dictionary<string, ActionDelegate>();
         private readonly List<IActionCondition> generalConditions = new List<IActionCondition>();
-        private readonly Dictionary<string, List<IActionCondition>> specificConditions = new Dictionary<string, List<IActionCondition>>();
 
         public void RegisterActionImplementation(string actionId, ActionDelegate action)
         {
@@ -24,17 +23,6 @@ namespace MelteRel.ApplicationBase.Common.Services
             generalConditions.Add(condition);
         }
 
-        public void RegisterSpecificCondition(string actionId, IActionCondition condition)
-        {
-            List<IActionCondition> conditions;
-            if (!specificConditions.TryGetValue(actionId, out conditions))
-            {
-                conditions = new List<IActionCondition>();
-                specificConditions.Add(actionId, conditions);
-            }
-            conditions.Add(condition);
-        }
-
         public bool CanExecute(string actionId, WorkItem workItem, object caller, object target)
         {
             foreach (IActionCondition condition in generalConditions)
@@ -42,17 +30,6 @@ namespace MelteRel.ApplicationBase.Common.Services
                 if (!condition.CanExecute(actionId, workItem, caller, target))
                 {
                     return false;
-                }
-            }
-            List<IActionCondition> conditions;
-            if (specificConditions.TryGetValue(actionId, out conditions))
-            {
-                foreach (IActionCondition condition in conditions)
-                {
-                    if (!condition.CanExecute(actionId, workItem, caller, target))
-                    {
-                        return false;
-                    }
                 }
             }
             return true;

@@ -173,9 +173,9 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         /// <summary>
         /// Opens the project file and publishes "Project.ProjectOpen". Throws FormatException for a
-        /// file that is not a project, DTMNotInstalledException when no DTM supports its device
-        /// type, DTMNotSupportedException for a device type that is no device DTM, and
-        /// DTMStartException (see LastDTMError) when the DTM does not start.
+        /// file that is not a project or has no machine with a device, DTMNotInstalledException
+        /// when no DTM supports its device type, DTMNotSupportedException for a device type that is
+        /// no device DTM, and DTMStartException (see LastDTMError) when the DTM does not start.
         /// </summary>
         public bool OpenProject(string filePath)
         {
@@ -190,7 +190,11 @@ namespace MelteRel.ApplicationBase.Common.Services
             }
             XmlElement protection = (XmlElement)root.SelectSingleNode(ProjectStorageService.ELEMENT_PROTECTION);
             XmlElement machineElement = (XmlElement)root.SelectSingleNode(ELEMENT_MACHINE);
-            XmlElement deviceElement = (XmlElement)machineElement.SelectSingleNode(ELEMENT_DEVICE);
+            XmlElement deviceElement = machineElement == null ? null : (XmlElement)machineElement.SelectSingleNode(ELEMENT_DEVICE);
+            if (deviceElement == null)
+            {
+                throw new FormatException(filePath);
+            }
 
             DeviceTypeInfo deviceTypeInfo = DTMCatalog.Find(deviceElement.GetAttribute(ATTRIBUTE_TYPE_ID));
             if (deviceTypeInfo.DTMType != DTMType.Both)
@@ -283,6 +287,11 @@ namespace MelteRel.ApplicationBase.Common.Services
 
             foreach (AttachmentInfo attachment in project.Attachments)
             {
+                // An embedded attachment whose copy was deleted is left out of the file.
+                if (attachment.AttachmentType == AttachmentType.Embedded && !File.Exists(attachment.Path))
+                {
+                    continue;
+                }
                 XmlElement element = AddElement(root, ELEMENT_ATTACHMENT);
                 element.SetAttribute(ATTRIBUTE_NAME, attachment.Name);
                 element.SetAttribute(ProjectStorageService.ATTRIBUTE_TYPE, attachment.AttachmentType.ToString());

@@ -112,7 +112,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             {
               images.Images.Add(icon);
             }
-            attachmentTable.Rows.Add(new object[] { images.Images.Count > 0 ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(info.Path), info.Path });
+            attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(info.Path), info.Path });
           }
           else
           {
@@ -277,7 +277,7 @@ namespace MelteRel.ApplicationBase.Common.Views
           {
             images.Images.Add(icon);
           }
-          attachmentTable.Rows.Add(new object[] { images.Images.Count > 0 ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(attachmentTempPath), attachmentTempPath });
+          attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(attachmentTempPath), attachmentTempPath });
         }
         catch (Exception ex)
         {
@@ -353,7 +353,7 @@ namespace MelteRel.ApplicationBase.Common.Views
           {
             images.Images.Add(icon);
           }
-          attachmentTable.Rows.Add(new object[] { images.Images.Count > 0 ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(file), file });
+          attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(file), file });
           dgvAttachment.DataSource = attachmentTable;
 
           ShowDetails();

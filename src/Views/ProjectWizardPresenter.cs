@@ -163,14 +163,13 @@ namespace MelteRel.ApplicationBase.Common.Views
             var deviceInfos = new List<DeviceTypeInfo>();
             // load devices which match with DTM supported protocols
            var protoclsList = ProtocolService.BusProtocols;
-            // Only DTMType.Both types are kept. A type returned for two protocols is added once
-            // per protocol.
+            // Only DTMType.Both types are kept. A type returned for two protocols is added once.
             foreach (var protocol in protoclsList)
             {
                 var list = CatalogService.QueryForDeviceTypeRequiringProtocol(protocol);
                 foreach (DeviceTypeInfo deviceInfo in list)
                 {
-                    if (deviceInfo.DTMType == DTMType.Both)
+                    if (deviceInfo.DTMType == DTMType.Both && !deviceInfos.Exists(d => d.Id == deviceInfo.Id))
                     {
                         deviceInfos.Add(deviceInfo);
                     }

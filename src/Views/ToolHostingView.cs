@@ -301,8 +301,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                     ListViewItem listItem = list_tool.Items.Add(new ListViewItem(item.Name));
                     if (System.IO.File.Exists(item.Path))
                     {
-                        // The shell's file icon is Windows-only; elsewhere the associated icon stands in.
-                        Icon image = Utility.ExtractIconFromFile(item.Path) ?? Icon.ExtractAssociatedIcon(item.Path);
+                        Icon image = Utility.ExtractIconFromFile(item.Path);
                         // Images are keyed by entry Id, so two entries pointing at the same file
                         // still get separate images.
                         imageList1.Images.Add(item.Id, image);

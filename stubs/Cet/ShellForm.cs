@@ -47,7 +47,6 @@ namespace JaldeMex.Cet.Shell
             Controls.Add(bottomToolStripPanel);
             Controls.Add(mainStatusStrip);
             MainMenuStrip = mainMenu;
-            AllowDrop = true;
             built = true;
             ResumeLayout(false);
             PerformLayout();

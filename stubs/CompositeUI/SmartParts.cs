@@ -27,9 +27,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
 
 		/// <summary>Closes the smart part and takes it out of the workspace.</summary>
 		void Close(object smartPart);
-
-		/// <summary>Makes the smart part the active one.</summary>
-		void Activate(object smartPart);
 	}
 
 	/// <summary>

@@ -137,21 +137,6 @@ namespace Microsoft.Practices.CompositeUI
 		{
 		}
 
-		/// <summary>
-		/// Terminates the child work items, tears down the objects and services of this one and
-		/// detaches it from its parent.
-		/// </summary>
-		public void Terminate()
-		{
-			foreach (KeyValuePair<string, WorkItem> child in workItems)
-				child.Value.Terminate();
-			foreach (KeyValuePair<string, object> item in items)
-				items.Remove(item.Value);
-			services.RemoveAll();
-			if (parent != null)
-				parent.WorkItems.Remove(this);
-		}
-
 		internal void Attach(WorkItem newParent, string newId)
 		{
 			parent = newParent;
@@ -256,21 +241,6 @@ namespace Microsoft.Practices.CompositeUI
 		internal void AddOnDemand(Type serviceType, Type registerAs)
 		{
 			Register(registerAs, new OnDemand(serviceType));
-		}
-
-		internal void RemoveAll()
-		{
-			List<object> all;
-			lock (services)
-			{
-				all = new List<object>(services.Values);
-				services.Clear();
-			}
-			foreach (object service in all)
-			{
-				if (!(service is OnDemand))
-					Builder.TearDown(service, workItem);
-			}
 		}
 
 		private object AddNew(Type serviceType, Type registerAs)

@@ -75,7 +75,6 @@ namespace Syncfusion.Windows.Forms.HTMLUI
 
         public HTMLDocument(string html)
         {
-            Source = html;
             string skipUntil = null;
             StringBuilder title = new StringBuilder();
             foreach (Match m in Token.Matches(html))
@@ -133,11 +132,6 @@ namespace Syncfusion.Windows.Forms.HTMLUI
             Title = Collapse(title.ToString());
             Lines = lines.AsReadOnly();
         }
-
-        /// <summary>
-        /// The HTML text the document was loaded from.
-        /// </summary>
-        public string Source { get; private set; }
 
         public string Title { get; private set; }
 

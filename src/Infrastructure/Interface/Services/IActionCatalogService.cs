@@ -11,7 +11,7 @@ namespace MelteRel.Infrastructure.Interface.Services
 
     /// <summary>
     /// Catalog of the application's actions, addressed by id. An action runs only when every
-    /// general condition and every condition registered for its id allow it.
+    /// general condition allows it.
     /// </summary>
     public interface IActionCatalogService
     {
@@ -27,12 +27,7 @@ namespace MelteRel.Infrastructure.Interface.Services
         void RegisterGeneralCondition(IActionCondition condition);
 
         /// <summary>
-        /// Registers a condition that the action with the given id must pass.
-        /// </summary>
-        void RegisterSpecificCondition(string actionId, IActionCondition condition);
-
-        /// <summary>
-        /// Returns whether all general conditions and all conditions of the action allow it.
+        /// Returns whether all general conditions allow the action.
         /// </summary>
         bool CanExecute(string actionId, WorkItem workItem, object caller, object target);
 

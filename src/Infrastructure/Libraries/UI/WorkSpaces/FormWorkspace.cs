@@ -98,18 +98,6 @@ namespace MelteRel.Infrastructure.Libraries.UI.WorkSpaces
             }
         }
 
-        /// <summary>
-        /// Activates the smart part's dialog.
-        /// </summary>
-        public void Activate(object smartPart)
-        {
-            Form form;
-            if (forms.TryGetValue(smartPart, out form))
-            {
-                form.Activate();
-            }
-        }
-
         private void Remove(object smartPart)
         {
             smartParts.Remove(smartPart);
