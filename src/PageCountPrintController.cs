@@ -46,11 +46,19 @@ namespace MelteRel.ApplicationBase.Common
             PageCountPrintController printController = new PageCountPrintController();
             document.PrintController = printController;
             //Simulate a print so that PrintDocument will calculate page count
-            document.Print();
-
-            //Restore the previous print controller so we don't break
-            //any code that doesn't expect it to change
-            document.PrintController = before;
+            try
+            {
+                document.Print();
+            }
+            finally
+            {
+                //Restore the previous print controller so we don't break
+                //any code that doesn't expect it to change
+                document.PrintController = before;
+            }
+            // The pages drawn for counting are not shown, so their images are released.
+            foreach (PreviewPageInfo page in printController.GetPreviewPageInfo())
+                page.Image.Dispose();
             //Return the count determined by our print controller
             return printController.PageCount;
         }

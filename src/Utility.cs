@@ -278,8 +278,9 @@ namespace MelteRel.ApplicationBase.Common
                             // The requested 96x96 picks the closest size stored in the .ico before
                             // it is reduced to the thumbnail size.
                             using (Icon dtmIcon = new Icon(iconPath, new Size(96, 96)))
+                            using (Bitmap dtmBitmap = dtmIcon.ToBitmap())
                             {
-                                thumbnailImage = GetThumbnailImage(dtmIcon.ToBitmap());
+                                thumbnailImage = GetThumbnailImage(dtmBitmap);
                             }
                         }
                         else
@@ -309,7 +310,7 @@ namespace MelteRel.ApplicationBase.Common
         /// <returns>string for Mimtype</returns>
         public static string GetMimeTypes(string fileName)
         {
-            string mimeType = MIMETYPE_REGISTRY_KEY;
+            string mimeType = UNKNOWN_MIMETYPE;
             // fileName must not be null, because GetExtension would return null and ToLower would
             // throw.
             string fileNameExtension = Path.GetExtension(fileName).ToLower(System.Globalization.CultureInfo.CurrentCulture);
@@ -321,6 +322,8 @@ namespace MelteRel.ApplicationBase.Common
             {
                 mimeType = serverIdKey.GetValue(MIMETYPE_REGISTRY_KEY).ToString();
             }
+            if (null != serverIdKey)
+                serverIdKey.Close();
             return mimeType;
         }
 
@@ -377,8 +380,10 @@ namespace MelteRel.ApplicationBase.Common
                     // hIcon.
                     NativeMethods.SHGetFileInfo(fileData.FullName, 0, ref FilesInfo, (uint)Marshal.SizeOf(FilesInfo), Win32Types.ShellFileGetAttributesFlags.SHGFI_ICON | Win32Types.ShellFileGetAttributesFlags.SHGFI_SMALLICON);
 
-                    // This is null when the file is missing.
-                    extractedImage = Icon.FromHandle(FilesInfo.hIcon);
+                    // This is null when the file is missing. The icon is copied, so the shell's
+                    // handle, which the copy does not need, is destroyed.
+                    extractedImage = (Icon)Icon.FromHandle(FilesInfo.hIcon).Clone();
+                    NativeMethods.DestroyIcon(FilesInfo.hIcon);
                 }
             }
             catch

@@ -179,6 +179,9 @@ namespace Program.Tests
                 h.WaitFor(() => sync.GetProperty("isSynchronized") == "YES");
                 InDtmWindow(h, form => DtmTool(form, "Disconnect").PerformClick());
                 h.WaitFor(() => sync.GetProperty("isSynchronized") == "NO" && dtm.State == DTMStateEnum.Offline);
+                // The device can be connected again.
+                Assert.Equal(CommandStatus.Enabled, h.Command("::Device::ConnectToDevice").Status);
+                Assert.Equal(CommandStatus.Disabled, h.Command("::Device::DisconnectFromDevice").Status);
             }
         }
 

@@ -294,6 +294,25 @@ namespace Program.Tests
                 Assert.Contains("<td>Zallanex Electric</td>", html);
                 Assert.DoesNotContain("NPR", html);
             }
+
+            // The documentation of each printable function is in the report.
+            string catalog = OEMFDTContainer.Runtime.DTMCatalogData.DTMCatalog.FileName;
+            string original = File.ReadAllText(catalog);
+            File.WriteAllText(catalog, original.Replace("<Function id=\"1001\" name=\"Parameters\" window", "<Function id=\"1001\" name=\"Parameters\" printable=\"true\" window"));
+            try
+            {
+                using (Harness h = new Harness())
+                {
+                    h.CreateProject("ATV12 Drive");
+                    string xml = h.Root.Services.Get<IPrintManagementService>().GetDocumentationXML();
+                    Assert.Contains("label=\"Offline parameterize\"", xml);
+                    Assert.Contains("label=\"Parameters\"", xml);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(catalog, original);
+            }
         }
 
         [Fact]

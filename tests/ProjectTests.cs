@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -176,6 +177,11 @@ namespace Program.Tests
                 h.WaitFor(() => h.Shell.Text.EndsWith(" - drive.atvp"));
                 Assert.Equal(new[] { path }, RecentMenu(h).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
                 Assert.Equal(new[] { path }, File.ReadAllLines(history));
+
+                // Opening it again does nothing; the Open command then still asks for a file.
+                h.Execute("OpenProjectAction", path);
+                h.Run(() => h.Command("::File::OpenProject").Execute());
+                Assert.Contains(h.Dialogs, d => d.StartsWith(Resources.Title_Dialog_OpenProjectFile));
             }
         }
 
@@ -367,9 +373,17 @@ namespace Program.Tests
 
                 File.SetAttributes(path, FileAttributes.ReadOnly);
                 h.Projects.IsDirty = true;
+                CancelEventArgs cancelled = new CancelEventArgs();
+                h.Run(() => h.Execute("SaveProjectAction", cancelled));
+                Assert.True(cancelled.Cancel);
                 h.Run(() => h.Command("::File::Save").Execute(), form => Harness.Pick(form, Path.Combine(folder, "copy")));
                 Assert.Equal(Path.Combine(folder, "copy.atvp"), h.Projects.Project.Name);
                 Assert.Contains("rewritten", File.ReadAllText(Path.Combine(folder, "copy.atvp")));
+
+                // A project file deleted while open is saved through Save As too.
+                File.Delete(Path.Combine(folder, "copy.atvp"));
+                h.Run(() => h.Command("::File::Save").Execute(), form => Harness.Pick(form, Path.Combine(folder, "again")));
+                Assert.Equal(Path.Combine(folder, "again.atvp"), h.Projects.Project.Name);
             }
         }
 
@@ -383,6 +397,23 @@ namespace Program.Tests
                 h.Run(() => h.Command("::File::SaveAs").Execute(), form => Harness.Pick(form, Path.Combine(folder, "other.atvp")));
                 Assert.Equal(Path.Combine(folder, "other.atvp"), h.Projects.Project.Name);
                 Assert.Contains("ZE-LXM32", File.ReadAllText(Path.Combine(folder, "other.atvp")));
+
+                // A read-only file is refused, and cancelling the dialog that asks again cancels the save.
+                File.SetAttributes(path, FileAttributes.ReadOnly);
+                CancelEventArgs cancelled = new CancelEventArgs();
+                Form first = null;
+                h.Run(() => h.Execute("SaveAsProjectAction", cancelled), form =>
+                {
+                    // The question to overwrite and the warning are answered OK.
+                    if (Harness.FileNameBox(form) == null)
+                        Press(form, "OK");
+                    else if (first == null)
+                        (first = form).BeginInvoke((Action)(() => Harness.Pick(form, path)));
+                    else if (form != first)
+                        form.Close();
+                });
+                Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_ReadOnlyFile_Warning));
+                Assert.True(cancelled.Cancel);
             }
         }
 

@@ -39,6 +39,8 @@ namespace Program.Tests
                 ToolStripItem save = h.Shell.MainToolStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Save Project...");
                 Assert.False(save.Enabled);
                 Assert.Equal(CommandStatus.Disabled, h.Command("::File::CloseProject").Status);
+                Assert.Equal(CommandStatus.Disabled, h.Command("::Device::LoadValuesFromDevice").Status);
+                Assert.Equal(CommandStatus.Disabled, h.Command("::Device::StoreValuesToDevice").Status);
                 Assert.True(h.Shell.FileMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Create Project...").Enabled);
 
                 Assert.True(h.Shell.MainStatusStrip.Items.Count > 5);

@@ -144,6 +144,7 @@ namespace Program.Tests
 
             public override bool Execute(object args)
             {
+                Cancelled = IsUserCancelled;
                 while (!Cancelled && Steps < 50)
                 {
                     ProgressValue = ++Steps * 2;
@@ -209,6 +210,19 @@ namespace Program.Tests
                 Assert.True(action.Cancelled);
                 Assert.True(action.Steps < 50);
                 Assert.False(action.Succeeded);
+
+                // Run again, from another thread, the action starts uncancelled and runs to its end.
+                action.Steps = 0;
+                int ticks = 0;
+                System.Threading.Thread worker = new System.Threading.Thread(() => action.Run(true));
+                h.Run(() => { worker.Start(); h.WaitFor(() => !worker.IsAlive); }, form =>
+                {
+                    // Closes a viewer whose action never starts.
+                    if (++ticks == 50)
+                        form.Close();
+                });
+                Assert.Equal(50, action.Steps);
+                Assert.True(action.Succeeded);
             }
         }
     }

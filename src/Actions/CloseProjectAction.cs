@@ -90,6 +90,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
             catch (Exception)
             {
                 //Throwing the exception will abort the current application, resulting in data loss.
+                //The close is reported as failed instead.
+                result = false;
             }
             return result;
         }

@@ -129,11 +129,12 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 }
                 catch (Exception ex)
                 {
-                    // After an exception is reported, execution continues and ProjectActive is
-                    // still fired below.
+                    // After an exception is reported, the method leaves after the finally block
+                    // and ProjectActive is not fired.
                     Trace.WriteLine(ex.Message);
                     MessageService.Show(Resources.Message_ProjectCreationFailed,
                         Resources.Title_Project, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 finally
                 {
@@ -203,8 +204,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
         [EventSubscription("DeviceContextRemoving")]
         public void ContextRemoving(object sender, ContextEventArgs e)
         {
-            //Donot unregister callback for FDT context;
-            if (e.Context != null && e.Context.ContextId == "FDT")
+            //Donot unregister callback for FDT context, nor for a missing one;
+            if (e.Context == null || e.Context.ContextId == "FDT")
             {
                 return;
             }

@@ -89,6 +89,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                         else
                         {
                             smallImageList.Images.Add(icon);
+                            icon.Dispose();
                         }
 
                         // Only links show their path as a tooltip. Embedded files get an empty
@@ -108,6 +109,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
                         index++;
                     }
                 }
+                // Each menu item holds its own copy of its image.
+                smallImageList.Dispose();
             }
         }
 

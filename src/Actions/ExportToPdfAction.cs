@@ -94,7 +94,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
-                    // Re-open the save dialog to let the user input.
+                    // Re-open the save dialog to let the user input; the unsaved document is closed.
+                    pdfDocument.Close(true);
                     continue;
                 }
                 break;

@@ -114,6 +114,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 // paths are compared ordinally, ignoring case.
                 if (string.Compare(fileName, ProjectService.Project.Name, StringComparison.OrdinalIgnoreCase) == 0)
                 {
+                    fileName = string.Empty;
                     return false;
                 }
                 CancelEventArgs eventArgs = new CancelEventArgs();

@@ -74,6 +74,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     // A failed HTML load ends the action with false.
                     if (htmlControl.Document == null)
                     {
+                        Cursor.Current = orignalCursor;
                         return false;
                     }
 

@@ -131,6 +131,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     }
                     catch (Exception)
                     {
+                        // Passed on to Execute(sender, args), which shows and logs the error.
+                        throw;
                     }
                 }
             }

@@ -94,9 +94,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
             try
             {
-                // The timer carries args to Run in its Tag.
+                // The timer carries args to Run in its Tag. It is started on the shell's thread,
+                // whose modal loop delivers its Tick, and a new run starts uncancelled.
                 tm.Tag = args;
-                tm.Start();
+                IsUserCancelled = false;
+                ShellService.GetShellHandle().Invoke(new MethodInvoker(tm.Start));
                 // Initialize the viewer window.
                 viewer = new ProgressViewer(this);
                 viewer.UserCancel += new EventHandler<CancelEventArgs>(viewer_UserCancel);
@@ -144,10 +146,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
             try
             {
+                IsUserCancelled = false;
                 if(!timerDisabled)
                 {
                 tm.Tag = args;
-                tm.Start();
+                ShellService.GetShellHandle().Invoke(new MethodInvoker(tm.Start));
                 }
                 // Initialize the viewer window.
                 viewer = new ProgressViewer(this);
@@ -318,7 +321,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
         }
 
         /// <summary>
-        /// Within this class, only the dialog's UserCancel event writes this value.
+        /// Within this class, the dialog's UserCancel event sets this value, and each
+        /// ExecuteWithProgress call clears it.
         /// </summary>
         public bool IsUserCancelled { get; set; }
         #endregion Add Methods

@@ -96,7 +96,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
             }
 
             // Yes means the target is writable or new. OK means the read-only warning was
-            // acknowledged, so the name is cleared and the dialog asks again.
+            // acknowledged, so the name is cleared and the dialog asks again; the retry's outcome
+            // is the result.
             DialogResult result = QueryUserForFileStatus(fileName);
             if (result == DialogResult.Yes)
             {
@@ -105,7 +106,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
             else if (result == DialogResult.OK)
             {
                 fileName = string.Empty;
-                this.Execute(args);
+                return this.Execute(args);
             }
 
             return true;

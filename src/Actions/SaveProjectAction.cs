@@ -72,16 +72,18 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     return false;
                 }
             }
-            // Project.Name is used as the file path. File.GetAttributes throws if that file does
-            // not exist.
+            // Project.Name is used as the file path. A file that no longer exists is treated as
+            // read-only, so Save As asks for a new one.
             string absoluteFileName = ProjectService.Project.Name;
 
-            FileAttributes fileAttribute = File.GetAttributes(absoluteFileName);
+            FileAttributes fileAttribute = File.Exists(absoluteFileName) ? File.GetAttributes(absoluteFileName) : FileAttributes.ReadOnly;
             if ((fileAttribute & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
-                // A read-only file is saved under a new name via Save As, called here without
-                // CancelEventArgs.
-                ActionCatalog.Execute("SoMove:\\Common\\SaveAsProjectAction", WorkItem);
+                // A read-only file is saved under a new name via Save As, whose outcome comes back
+                // through Cancel.
+                CancelEventArgs saveAsEventArgs = new CancelEventArgs(false);
+                ActionCatalog.Execute("SoMove:\\Common\\SaveAsProjectAction", WorkItem, null, saveAsEventArgs);
+                return !saveAsEventArgs.Cancel;
             }
             else
             {
@@ -91,9 +93,9 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 }
                 catch (UnauthorizedAccessException)
                 {
-                    // Missing write permission is reported to the user, and the method still
-                    // returns true.
+                    // Missing write permission is reported to the user, and the save fails.
                     MessageService.Show(Resources.Message_NoPermissionToSave, Resources.Title_Dialog_SaveProject, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return false;
                 }
             }
             return true;

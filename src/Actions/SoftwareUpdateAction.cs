@@ -49,6 +49,10 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 {
                     Trace.WriteLine("SoftwareUpdateAction::Execute() Exception=" + e.Message);
                 }
+                finally
+                {
+                    regKey.Close();
+                }
             }
      
         }

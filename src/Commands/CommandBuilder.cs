@@ -20,8 +20,8 @@ namespace MelteRel.ApplicationBase.Common.Commands
         {
             // The menu is built first and the toolbar second. Both pass a status for the same
             // named commands, and each BuildCommand call overwrites it, so the toolbar call
-            // decides the final status. LoadValuesFromDevice and StoreValuesToDevice are set
-            // Disabled by the menu, then Enabled by the toolbar.
+            // decides the final status. Both give LoadValuesFromDevice and StoreValuesToDevice
+            // Disabled.
             BuildDefaultMenuCommands();
             BuildDefaultToolBarCommands();
         }
@@ -62,12 +62,12 @@ namespace MelteRel.ApplicationBase.Common.Commands
             // print buttons from the device buttons.
             builder.CreateInsertionPoint("DeviceOptionsStart",true);
 
-            // Connect, Load and Store take the Enabled default here; only Disconnect starts
-            // Disabled.
+            // Connect takes the Enabled default here; Disconnect, Load and Store start Disabled,
+            // as in the menu.
             builder.BuildCommand(Properties.Resources.Command_ConnectToDevice, "SoMove::Device::ConnectToDevice", Properties.Resources.Image_Connect.ToBitmap());
             builder.BuildCommand(Properties.Resources.Command_DisconnectFromDevice, "SoMove::Device::DisconnectFromDevice", Properties.Resources.Image_End_Connection.ToBitmap(),CommandStatus.Disabled);
-            builder.BuildCommand(Properties.Resources.Command_LoadValuesFromDevice, "SoMove::Device::LoadValuesFromDevice", Properties.Resources.Image_Load_Values_From_Device.ToBitmap());
-            builder.BuildCommand(Properties.Resources.Command_StoreValuestoDevice, "SoMove::Device::StoreValuesToDevice", Properties.Resources.Image_Store_Values_To_Device.ToBitmap());  
+            builder.BuildCommand(Properties.Resources.Command_LoadValuesFromDevice, "SoMove::Device::LoadValuesFromDevice", Properties.Resources.Image_Load_Values_From_Device.ToBitmap(), CommandStatus.Disabled);
+            builder.BuildCommand(Properties.Resources.Command_StoreValuestoDevice, "SoMove::Device::StoreValuesToDevice", Properties.Resources.Image_Store_Values_To_Device.ToBitmap(), CommandStatus.Disabled);  
         }
 
         private void BuildDefaultMenuCommands()

@@ -186,7 +186,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		public T BuildContainerCommand(string extensionName, string text, string tooltipText, Image image, string commandInvoker)
 		{
 			T guiItem = activeSite.Add<T>(uiService.CreateVisualCommand<T>(text,
-											   null,
+											   image,
 											   tooltipText,
 											   Keys.None));
 			// Only a ToolStripMenuItem gets the command wired and its drop-down registered. For
@@ -276,11 +276,10 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		public Command AutoBuildCommand(string commandName, Keys shortCut, CommandStatus status)
 		{
 			CommandItemInfo info = this.resourceProvider[commandName]; 
-			// On a miss the item takes the command name as text and the not-found image. The given
-			// shortcut and status are not passed on, so the item gets no shortcut and the command
-			// is set Enabled.
+			// On a miss the item takes the command name as text and the not-found image, with the
+			// given shortcut and status.
 			if (info == null)
-				return BuildCommand(commandName, commandName,  MelteRel.ApplicationBase.Common.Properties.Resources.Image_Command_ApplicationNotFound);
+				return BuildCommand(commandName, commandName,  MelteRel.ApplicationBase.Common.Properties.Resources.Image_Command_ApplicationNotFound, shortCut, status);
 
 			return BuildCommand(info.Text, commandName, info.Image, info.ToolTipText, shortCut, status);
 		}

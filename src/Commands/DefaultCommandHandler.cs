@@ -673,10 +673,10 @@ namespace MelteRel.ApplicationBase.Common.Commands
                 //Command for disconnecting from device
                 if (previousState == OEMFDTContainer.Runtime.DTMStateEnum.Offline_Connected && dtmStateInfo.DtmState == OEMFDTContainer.Runtime.DTMStateEnum.Offline_Disconnected)
                 {
-                    WorkItem.Commands["SoMove::Device::ConnectToDevice"].Status = CommandStatus.Disabled;
-                    WorkItem.Commands["SoMove::Device::StoreValuesToDevice"].Status = CommandStatus.Disabled;
-                    WorkItem.Commands["SoMove::Device::LoadValuesFromDevice"].Status = CommandStatus.Disabled;
-                    WorkItem.Commands["SoMove::Device::DisconnectFromDevice"].Status = CommandStatus.Enabled;
+                    WorkItem.Commands["SoMove::Device::ConnectToDevice"].Status = CommandStatus.Enabled;
+                    WorkItem.Commands["SoMove::Device::StoreValuesToDevice"].Status = CommandStatus.Enabled;
+                    WorkItem.Commands["SoMove::Device::LoadValuesFromDevice"].Status = CommandStatus.Enabled;
+                    WorkItem.Commands["SoMove::Device::DisconnectFromDevice"].Status = CommandStatus.Disabled;
                 }
 
                 //Command for connecting to the Device

@@ -310,6 +310,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             //Create a new writer
             StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.UTF8);         //write in UTF8
 
+            // As in the other layout, the finally block closes the file even when parsing or
+            // writing throws.
+            try
+            {
             if (this.isCSVFormat)
             {
                 delim = ",";
@@ -680,10 +684,13 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             sw.WriteLine("Project File  :" + delim + this.projectFile);
             sw.WriteLine("Date Time     :" + delim + DateTime.Now);
             sw.WriteLine(border);
-
+            }
+            finally
+            {
             //Close writer
             sw.Close();
             fs.Close();
+            }
             #endregion
         }
 

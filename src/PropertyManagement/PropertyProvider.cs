@@ -63,8 +63,9 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
             try
             {
                 doc.LoadXml(xmlBuffer);
-                System.IO.StreamReader reader = new System.IO.StreamReader(schemaFilePath);
-                XmlSchema schema = XmlSchema.Read(reader, null);
+                XmlSchema schema;
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(schemaFilePath))
+                    schema = XmlSchema.Read(reader, null);
                 doc.Schemas.Add(schema);
                 doc.Validate(delegate(object sender, ValidationEventArgs args2) 
                 {
@@ -82,7 +83,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
         /// Initializes a new instance of the <see cref="PropertyProvider"/> class.
         /// </summary>
         /// <param name="propertyService">The property service.</param>
-        public PropertyProvider(IPropertyService propertyService)
+        public PropertyProvider(IPropertyService propertyService) : this()
         {
             this.propertyService = propertyService;
         }
@@ -141,7 +142,8 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
                             int i = projectName.LastIndexOf(Path.DirectorySeparatorChar);
 
                             projectName = projectName.Substring(i + 1);
-                            projectName = projectName.Substring(0, projectName.IndexOf("."));
+                            if (projectName.IndexOf(".") >= 0)
+                                projectName = projectName.Substring(0, projectName.IndexOf("."));
 
                             if (projectName.Length > 30)
                                 projectName = projectName.Substring(0, 30);
@@ -235,7 +237,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
                 return;
 
             string propertyKey = GetPropertyKeyInternal(propertyID);
-            if (!properties.ContainsKey(propertyKey))
+            if (!properties.ContainsKey(propertyKey) || properties[propertyKey] == null)
                 return;
             properties[propertyKey].Value = value;
         }
@@ -265,7 +267,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
                 return false;
 
             string propertyKey = GetPropertyKeyInternal(propertyID);
-            if (!properties.ContainsKey(propertyKey))
+            if (!properties.ContainsKey(propertyKey) || properties[propertyKey] == null)
                 return false;
             properties[propertyKey].PropertyChanged += PropertyProvider_PropertyChanged;
             return true;
@@ -280,7 +282,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
             if (string.IsNullOrEmpty(propertyID))
                 return false;
             string propertyKey = GetPropertyKeyInternal(propertyID);
-            if (!properties.ContainsKey(propertyKey))
+            if (!properties.ContainsKey(propertyKey) || properties[propertyKey] == null)
                 return false;
             properties[propertyKey].PropertyChanged -= PropertyProvider_PropertyChanged;
             return true;

@@ -96,6 +96,11 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         public T GetInformation<T>(string key)
         {
+            // A value stored with AddInformation comes before the settings providers.
+            if (customInformationList.ContainsKey(key))
+            {
+                return (T)(object)customInformationList[key];
+            }
             if (settingsProviders.Count != 0)
             {
                 foreach (SettingsBase set in settingsProviders)

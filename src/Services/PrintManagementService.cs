@@ -216,9 +216,11 @@ namespace MelteRel.ApplicationBase.Common.Services
 
                         XmlDocument tempDocument = null;
 
-                        // Only the first enumerated entry is loaded into rootDocument, and
-                        // Dictionary does not guarantee enumeration order. Each later entry is
-                        // parsed separately, so malformed XML in any entry throws XmlException.
+                        // The first enumerated entry is loaded into rootDocument, and Dictionary
+                        // does not guarantee enumeration order. Each later entry is parsed
+                        // separately, so malformed XML in any entry throws XmlException, and its
+                        // documentation is added under the first entry's root. The DTM's version
+                        // information, which every entry repeats, is kept once.
                         foreach (KeyValuePair<string, string> documentInfo in documents)
                         {
                             if (!isNotLoadSoMove_Modbus19)
@@ -231,6 +233,9 @@ namespace MelteRel.ApplicationBase.Common.Services
                                 tempDocument = new XmlDocument();
                                 tempDocument.XmlResolver = null;
                                 tempDocument.LoadXml(documentInfo.Value);
+                                foreach (XmlNode node in tempDocument.DocumentElement.ChildNodes)
+                                    if (node.LocalName != "VersionInformation")
+                                        rootDocument.DocumentElement.AppendChild(rootDocument.ImportNode(node, true));
                             }
                         }
 

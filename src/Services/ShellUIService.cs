@@ -126,6 +126,7 @@ namespace MelteRel.ApplicationBase.Common.Services
                 {
                     handle.MainMenuStrip.Visible = value;
                     handle.TopToolStripPanel.Visible = value;
+                    handle.BottomToolStripPanel.Visible = value;
                     // These state entries keep the user's last toolbar and status bar choice. A
                     // missing entry means shown. Any value stored there must be a bool or the
                     // casts below throw.
@@ -302,10 +303,15 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && handle != null)
             {
                 // After disposal the two setters that check handle do nothing, and the other
-                // members throw NullReferenceException.
+                // members throw NullReferenceException. The form's and the thread's handlers are
+                // detached first.
+                handle.DragDrop -= OnFileDragDropOnWindow;
+                handle.DragEnter -= OnFileDraggedOnWindow;
+                Application.EnterThreadModal -= Application_EnterThreadModal;
+                Application.LeaveThreadModal -= Application_LeaveThreadModal;
                 handle = null;
             }
         }

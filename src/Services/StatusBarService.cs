@@ -554,7 +554,7 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         /// <summary>
         /// Returns null when the file is missing or cannot be loaded as an image; load errors are
-        /// swallowed. Image.FromFile keeps the file open for as long as the image exists.
+        /// swallowed. The image is a copy, so the file is not kept open.
         /// </summary>
         private static Image CheckAndGetImage(String path)
         {
@@ -563,7 +563,8 @@ namespace MelteRel.ApplicationBase.Common.Services
             {
                 try
                 {
-                    img = Image.FromFile(path);
+                    using (Image file = Image.FromFile(path))
+                        img = new Bitmap(file);
                 }
                 catch (Exception)
                 {

@@ -112,7 +112,9 @@ namespace MelteRel.ApplicationBase.Common.Views
             {
               images.Images.Add(icon);
             }
-            attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(info.Path), info.Path });
+            // A file without an icon shows the not-found image, as a missing file does.
+            attachmentTable.Rows.Add(new object[] { icon != null ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(info.Path), info.Path });
+            images.Dispose();
           }
           else
           {
@@ -277,7 +279,8 @@ namespace MelteRel.ApplicationBase.Common.Views
           {
             images.Images.Add(icon);
           }
-          attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(attachmentTempPath), attachmentTempPath });
+          attachmentTable.Rows.Add(new object[] { icon != null ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(attachmentTempPath), attachmentTempPath });
+          images.Dispose();
         }
         catch (Exception ex)
         {
@@ -353,7 +356,8 @@ namespace MelteRel.ApplicationBase.Common.Views
           {
             images.Images.Add(icon);
           }
-          attachmentTable.Rows.Add(new object[] { images.Images[0], Path.GetFileName(file), file });
+          attachmentTable.Rows.Add(new object[] { icon != null ? images.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(file), file });
+          images.Dispose();
           dgvAttachment.DataSource = attachmentTable;
 
           ShowDetails();

@@ -78,6 +78,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 
     private void ProgressChanged(object sender, ProgressChangedEventArgs e)
     {
+      string message = e.UserState as string;
       progressBar.Value = e.ProgressPercentage;
       if (!string.IsNullOrEmpty(message))
       {
@@ -92,10 +93,11 @@ namespace MelteRel.ApplicationBase.Common.Views
 
     public void Update(object sender, OEMFDTContainer.Runtime.ProgressEventArgs e)
     {
-      // Stored before reporting, so ProgressChanged shows the text for this step. e.Progress must
-      // fall within the progress bar's range, or setting Value throws.
+      // The text goes with the report, so ProgressChanged shows the text of this step even when
+      // a later Update runs before the report is handled. e.Progress must fall within the
+      // progress bar's range, or setting Value throws.
       this.message = e.Message;
-      worker.ReportProgress(e.Progress);
+      worker.ReportProgress(e.Progress, e.Message);
     }
 
     public void Cancel()

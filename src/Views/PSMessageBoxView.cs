@@ -88,7 +88,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 {
                     this.lblMessage.Padding = new System.Windows.Forms.Padding(0, 10, 0, 0);
                 }
-                int heightTaking = this.lblHeader.Height + this.lblMessage.Height;
+                int heightTaking = (string.IsNullOrEmpty(this.lblHeader.Text) ? 0 : this.lblHeader.Height) + this.lblMessage.Height;
                 if (heightTaking > this.flowLayoutPanel1.Height)
                 {
                     // Only the height changes. Example: form 200, message label 120, differential
@@ -369,8 +369,8 @@ namespace MelteRel.ApplicationBase.Common.Views
         }
 
         /// <summary>
-        /// When the owner is a Form, activating the owner moves focus back to this box. Other
-        /// owners get a plain ShowDialog.
+        /// When the owner is a Form, activating the owner moves focus back to this box while it is
+        /// shown. Other owners get a plain ShowDialog.
         /// </summary>
         public DialogResult ShowDialog2(Control ctl)
         {
@@ -380,7 +380,12 @@ namespace MelteRel.ApplicationBase.Common.Views
                 f1.Activated += new EventHandler(PSMessageBoxView_Activated);
             }
 
-            return this.ShowDialog(ctl);
+            DialogResult result = this.ShowDialog(ctl);
+            if (f1 != null)
+            {
+                f1.Activated -= new EventHandler(PSMessageBoxView_Activated);
+            }
+            return result;
         }
 
         void PSMessageBoxView_Activated(object sender, EventArgs e)

@@ -231,7 +231,8 @@ namespace MelteRel.ApplicationBase.Common.Views
                 var deviceInfo = badge.Tag as DeviceTypeInfo;
                 if (deviceInfo != null)
                 {
-                    using (Graphics g = e.Graphics)
+                    // The framework owns the event's Graphics, so it is not disposed here.
+                    Graphics g = e.Graphics;
                     {
                         g.FillRectangle(Brushes.WhiteSmoke, e.Bounds);
                         e.DrawBorder();

@@ -411,10 +411,14 @@ namespace MelteRel.ApplicationBase.Common.Views
         private void list_tool_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The event also fires when the selection is cleared. The previous index is then kept
-            // and its entry shown again.
+            // and its entry shown again, unless that entry has been removed.
             if (list_tool.SelectedIndices.Count > 0)
             {
                 selectedItemIndex = list_tool.SelectedIndices[0];
+            }
+            else if (selectedItemIndex >= toolHostingData.ToolHostList.Count)
+            {
+                return;
             }
 
             txtBoxName.Text = toolHostingData.ToolHostList[selectedItemIndex].Name;

@@ -14,5 +14,11 @@ namespace MelteRel.ApplicationBase.Win32
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref Win32Types.SHFILEINFO psfi,
             uint cbFileInfo, Win32Types.ShellFileGetAttributesFlags uFlags);
+
+        /// <summary>
+        /// Destroys an icon handle, e.g. the one SHGetFileInfo returned.
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern bool DestroyIcon(IntPtr hIcon);
     }
 }
