@@ -55,6 +55,8 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         private void RegisterCallbacks(string contextId)
         {
+            // The dictionary is also written on the InformationChanged thread, so it is locked.
+            lock (deviceProperty)
             foreach (KeyValuePair<string, string> registerProperty in deviceProperty)
             {
                 propertyService.RegisterCallback("FDT", contextId, registerProperty.Key);
@@ -63,6 +65,7 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         private void UnRegisterCallbacks(string contextId)
         {
+            lock (deviceProperty)
             foreach (KeyValuePair<string, string> registerProperty in deviceProperty)
             {
                 propertyService.UnRegisterCallback("FDT", contextId, registerProperty.Key);
@@ -77,7 +80,8 @@ namespace MelteRel.ApplicationBase.Common.Services
                 return;
             if (deviceProperty.ContainsKey(args.Data.Key))
             {
-                deviceProperty[args.Data.Key] = args.Data.Value;
+                lock (deviceProperty)
+                    deviceProperty[args.Data.Key] = args.Data.Value;
                 WorkItem.EventTopics["DeviceSynchronizedChanged"].Fire(this, new DeviceSyncEventArgs(deviceProperty[args.Data.Key]), WorkItem, PublicationScope.Global);
             }
         }
