@@ -402,15 +402,20 @@ namespace Program.Tests
                 File.SetAttributes(path, FileAttributes.ReadOnly);
                 CancelEventArgs cancelled = new CancelEventArgs();
                 Form first = null;
+                bool picking = false;
                 h.Run(() => h.Execute("SaveAsProjectAction", cancelled), form =>
                 {
-                    // The question to overwrite and the warning are answered OK.
+                    // The question to overwrite and the warning are answered OK; the first dialog
+                    // is answered from its own loop, again while it stays open.
                     if (Harness.FileNameBox(form) == null)
                         Press(form, "OK");
-                    else if (first == null)
-                        (first = form).BeginInvoke((Action)(() => Harness.Pick(form, path)));
-                    else if (form != first)
+                    else if (form != (first = first ?? form))
                         form.Close();
+                    else if (!picking)
+                    {
+                        picking = true;
+                        form.BeginInvoke((Action)(() => { Harness.Pick(form, path); picking = false; }));
+                    }
                 });
                 Assert.Contains(h.Dialogs, d => d.Contains(Resources.Message_ReadOnlyFile_Warning));
                 Assert.True(cancelled.Cancel);

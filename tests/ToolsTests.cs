@@ -31,6 +31,7 @@ namespace Program.Tests
         private static void ExternalTools(Harness h, Action<Form> use, params string[] files)
         {
             Queue<string> picks = new Queue<string>(files);
+            Dictionary<Form, string> picked = new Dictionary<Form, string>();
             bool used = false;
             h.Run(() => h.Command("::Tools::ExternalTools").Execute(), form =>
             {
@@ -42,7 +43,12 @@ namespace Program.Tests
                     used = true;
                 }
                 else if (Harness.FileNameBox(form) != null)
-                    Harness.Pick(form, picks.Dequeue());
+                {
+                    // A file dialog still open at the next tick gets its file again.
+                    if (!picked.ContainsKey(form))
+                        picked[form] = picks.Dequeue();
+                    Harness.Pick(form, picked[form]);
+                }
                 else
                     form.Close();
             });
