@@ -59,8 +59,6 @@ namespace MelteRel.ApplicationBase.Common.Views
       worker.RunWorkerAsync(100);
     }
 
-    private string message = string.Empty;
-
     private readonly BackgroundWorker worker = new BackgroundWorker();
 
     /// <summary>
@@ -96,7 +94,6 @@ namespace MelteRel.ApplicationBase.Common.Views
       // The text goes with the report, so ProgressChanged shows the text of this step even when
       // a later Update runs before the report is handled. e.Progress must fall within the
       // progress bar's range, or setting Value throws.
-      this.message = e.Message;
       worker.ReportProgress(e.Progress, e.Message);
     }
 
