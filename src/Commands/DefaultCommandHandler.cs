@@ -81,7 +81,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
         #region Command Handlers
 
         [CommandHandler("SoMove::File::Loader::DeviceFunctionsCommand")]
-        public void CommandHandler(
+        public void DeviceFunctionsCommandHandler(
             object sender,
             EventArgs e)
         {
@@ -335,14 +335,14 @@ namespace MelteRel.ApplicationBase.Common.Commands
         }
 
         [CommandHandler("SoMove::File::Loader::DeviceConversion")]
-        public void DeviceConvertionCommandHandler(object sender, EventArgs e)
+        public void DeviceConversionCommandHandler(object sender, EventArgs e)
         {
             RefreshMainClientArea();
             ExecuteNullParamAction("SoMove:\\Common\\DeviceConversionAction");
         }
 
         [CommandHandler("SoMove::Help::UpdateSoftware")]
-        public void UpdateSofwareCommandHandler(object sender, EventArgs e)
+        public void UpdateSoftwareCommandHandler(object sender, EventArgs e)
         {
             RefreshMainClientArea();
             ExecuteNullParamAction("SoMove:\\Common\\SoftwareUpdateAction");
@@ -754,12 +754,11 @@ namespace MelteRel.ApplicationBase.Common.Commands
                 return;
             }
             int iIndexMenu = 0;
-            // This loop variable hides the menu field; the field is not touched here.
-            foreach (object menu in siteRecentMenu)
+            foreach (object item in siteRecentMenu)
             {
-                if (menu is ToolStripMenuItem)
+                if (item is ToolStripMenuItem)
                 {
-                    ((ToolStripMenuItem)menu).Enabled = state;
+                    ((ToolStripMenuItem)item).Enabled = state;
                 }  
                 iIndexMenu += 1;
                 // Stops once countMenu - 2 items have been visited, so the last two entries of the
@@ -798,7 +797,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
         }
 
         [CommandHandler("SoMove::Device::DisconnectFromDevice")]
-        public void Onisconnect(object sender, EventArgs args)
+        public void OnDisconnect(object sender, EventArgs args)
         {
             // Opens the default connection point's DTM, moves it offline and disposes the proxy.
             // The flag is set afterwards so that the following sync loss skips DisConnect.
