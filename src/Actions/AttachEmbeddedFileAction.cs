@@ -123,7 +123,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
         /// <param name="sender"></param>
         /// <param name="e"></param>
         [CommandHandler("AttachEmbeddedFile")]
-        public void AttachLinkFileCommandHandler(object sender, EventArgs e)
+        public void AttachEmbeddedFileCommandHandler(object sender, EventArgs e)
         {
             Execute(null);
         }

@@ -88,7 +88,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
         /// <param name="sender"></param>
         /// <param name="e"></param>
         [CommandHandler("SoMove::File::AttachFileLink")]
-        public void AttachEmbeddedFileCommandHandler(object sender, EventArgs e)
+        public void AttachFileLinkCommandHandler(object sender, EventArgs e)
         {
             Execute(null);
         }
