@@ -43,16 +43,16 @@ namespace MelteRel.ApplicationBase.Common.Commands
             // Hidden insertion point at the very start of the toolbar, ahead of the first visible
             // separator.
             builder.CreateInsertionPoint("MainToolBarStart");
-            builder.AddSeperator();
+            builder.AddSeparator();
 
             // Default project commands
             builder.AutoBuildCommand("SoMove::File::NewProject");
             builder.AutoBuildCommand("SoMove::File::OpenProject");
-            builder.AddSeperator();
+            builder.AddSeparator();
 
             builder.AutoBuildCommand("SoMove::File::Save",CommandStatus.Disabled);
             builder.AutoBuildCommand("SoMove::File::SaveAs",CommandStatus.Disabled);
-            builder.AddSeperator();
+            builder.AddSeparator();
 
             builder.AutoBuildCommand("SoMove::File::PageSetup",  CommandStatus.Disabled);
             builder.AutoBuildCommand("SoMove::File::PrintPreview",CommandStatus.Disabled);
@@ -82,7 +82,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 
             CommandHelper<IMenuItem> subBuilder = null;
 
-            builder.AddSeperator();
+            builder.AddSeparator();
 
             builder.CreateInsertionPoint("FileMenuBottom");
 
@@ -100,7 +100,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
             subBuilder.AutoBuildCommand("SoMove::File::AttachFileLink",    CommandStatus.Disabled);
             subBuilder.AutoBuildCommand("SoMove::File::ManageAttachments", CommandStatus.Disabled);
 
-            subBuilder.AddSeperator();
+            subBuilder.AddSeparator();
             // Hidden insertion point at the end of the Attachments submenu, after its separator.
             subBuilder.CreateInsertionPoint("AttachmentList");
 
@@ -116,7 +116,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 
 
             builder.AutoBuildCommand( "SoMove::File::ProjectProperties", CommandStatus.Disabled);
-            builder.AddSeperator();
+            builder.AddSeparator();
 
 
             // Export to files
@@ -126,7 +126,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
             subBuilder.AutoBuildCommand("SoMove::File::WiringDiagram", CommandStatus.Disabled);
 
             // Print
-            builder.AddSeperator();
+            builder.AddSeparator();
             // Shortcuts are given only in the menu; the toolbar versions of Print, Save and SaveAs
             // carry none.
             builder.AutoBuildCommand("SoMove::File::Print", Keys.P|Keys.Control,CommandStatus.Disabled);
@@ -134,12 +134,12 @@ namespace MelteRel.ApplicationBase.Common.Commands
             builder.AutoBuildCommand("SoMove::File::PageSetup", CommandStatus.Disabled);
 
             // Save commands
-            builder.AddSeperator();
+            builder.AddSeparator();
             builder.AutoBuildCommand( "SoMove::File::SaveAs", Keys.F12,CommandStatus.Disabled);
             builder.AutoBuildCommand( "SoMove::File::Save", Keys.S | Keys.Control, CommandStatus.Disabled);
 
 
-            builder.AddSeperator();
+            builder.AddSeparator();
 
             builder.AutoBuildCommand("SoMove::File::CloseProject", CommandStatus.Disabled );
 
@@ -182,14 +182,14 @@ namespace MelteRel.ApplicationBase.Common.Commands
 			// Other tools
 
 			subBuilder = builder["ToolsToolStripMenuItemDROPDOWN"];
-            subBuilder.AddSeperator();
+            subBuilder.AddSeparator();
             subBuilder.BuildCommand(Properties.Resources.Command_UpdateCatalog, "SoMove::Tools::UpdateCatalog", Properties.Resources.Image_EmptyIcon, CommandStatus.Enabled);
 
 
             subBuilder = builder["HelpToolStripMenuItemTOPSUBMENU"];
             subBuilder.CreateInsertionPoint("DeviceHelpMenuHolder");
             subBuilder.AutoBuildCommand("SoMove::Help::UpdateSoftware", CommandStatus.Enabled);
-            subBuilder.AddSeperator();
+            subBuilder.AddSeparator();
 
             subBuilder.AutoBuildCommand("SoMove::Help::ApplicationHelp", Keys.F1, CommandStatus.Enabled);
 

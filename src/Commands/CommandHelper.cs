@@ -120,7 +120,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		/// <summary>
 		/// Adds a seperator into the toolstrip-command-bar
 		/// </summary>
-		public void AddSeperator()
+		public void AddSeparator()
 		{
 			this.activeSite.Add<ToolStripSeparator>(new ToolStripSeparator());
 		}
@@ -290,8 +290,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		/// <param name="commandName">name of the command</param>
 		public Command AutoBuildCommand(string commandName, CommandStatus status)
 		{
-			Command command = AutoBuildCommand(commandName, Keys.None, status);
-			return command;
+			return AutoBuildCommand(commandName, Keys.None, status);
 		}
 
 		/// <summary>
@@ -300,8 +299,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		/// <param name="commandName">name of the command</param>
 		public Command AutoBuildCommand(string commandName)
 		{
-			Command command = AutoBuildCommand(commandName, Keys.None, CommandStatus.Enabled);
-			return command;
+			return AutoBuildCommand(commandName, Keys.None, CommandStatus.Enabled);
 		}
 
 		/// <summary>
@@ -310,8 +308,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
 		/// <param name="commandName">name of the command</param>
 		public Command AutoBuildCommand(string commandName, Keys shortCut)
 		{
-			Command command = AutoBuildCommand(commandName, shortCut, CommandStatus.Enabled);
-			return command;
+			return AutoBuildCommand(commandName, shortCut, CommandStatus.Enabled);
 		}
 		
 
