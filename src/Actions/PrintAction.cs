@@ -59,7 +59,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
             if (result == DialogResult.OK)
             {
                 // Set the mouse to busy
-                Cursor orignalCursor = Cursor.Current;
+                Cursor originalCursor = Cursor.Current;
                 Cursor.Current = Cursors.WaitCursor;
 
                 // Clear Main Client Area
@@ -74,7 +74,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     // A failed HTML load ends the action with false.
                     if (htmlControl.Document == null)
                     {
-                        Cursor.Current = orignalCursor;
+                        Cursor.Current = originalCursor;
                         return false;
                     }
 
@@ -108,7 +108,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                         }
                     }
                 }
-                Cursor.Current = orignalCursor;
+                Cursor.Current = originalCursor;
             }
 
             return true;

@@ -237,14 +237,14 @@ namespace MelteRel.ApplicationBase.Common.Actions
         }
         #endregion Methods
 
-        #region EventHanlders
+        #region EventHandlers
         private void tm_Tick(object sender, EventArgs e)
         {
             // Stopped first so that each ExecuteWithProgress call runs Execute only once.
             tm.Stop();
             Run(tm.Tag);
         }
-        #endregion EventHanlders
+        #endregion EventHandlers
 
         #region Add Properties
         /// <summary>

@@ -142,10 +142,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 
                 //Get Maximum Text Length
                 int maxTextLength = 0;
-                Dictionary<string, int> columnLenghts = GetMaxLength(parameterTableList);
+                Dictionary<string, int> columnLengths = GetMaxLength(parameterTableList);
 
                 //To get Max Text Length
-                foreach (KeyValuePair<string, int> pair in columnLenghts)
+                foreach (KeyValuePair<string, int> pair in columnLengths)
                 {
                     // Each column adds its widest text plus the 2 padding used when cells are
                     // written. For example, widths 4, 10 and 6 give 6 + 12 + 8 = 26.
@@ -226,7 +226,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                         {
                             // The width is the widest label or value for this column id across all
                             // tables, plus 2, so the label is never cut.
-                            sw.Write(GetFixedLengthString(colContent.Value, columnLenghts[colContent.Key] + 2) + delim);
+                            sw.Write(GetFixedLengthString(colContent.Value, columnLengths[colContent.Key] + 2) + delim);
                         }
                         else if (!excludedColumns.Contains(colContent.Key))
                         {
@@ -260,9 +260,9 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                             if (!excludedColumns.Contains(attrContent.Key))
                             {
                                 // Every attribute key that is not excluded must be a column id of
-                                // some table, because columnLenghts only holds column ids. Any
+                                // some table, because columnLengths only holds column ids. Any
                                 // other key makes this lookup throw KeyNotFoundException.
-                                sb.Append(GetFixedLengthString(attrContent.Value, columnLenghts[attrContent.Key] + 2) + delim);
+                                sb.Append(GetFixedLengthString(attrContent.Value, columnLengths[attrContent.Key] + 2) + delim);
                             }
                         }
 

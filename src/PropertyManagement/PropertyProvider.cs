@@ -305,7 +305,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
         public int NotifyChange(string source, string propertyID, string value)
         {
             KeyValuePair<string, string> item = new KeyValuePair<string, string>(propertyID, value);
-            OnInfomationChanged(source, item);
+            OnInformationChanged(source, item);
             return 0;
         }
 
@@ -317,7 +317,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
             return null;
         }
 
-        private void OnInfomationChanged(object sender, KeyValuePair<string, string> data)
+        private void OnInformationChanged(object sender, KeyValuePair<string, string> data)
         {
             InformationChanged(sender, new EventArgs<KeyValuePair<string, string>>(data));
         }

@@ -187,9 +187,9 @@ namespace MelteRel.ApplicationBase.Common.Services
             {
                 if (historyList != null && historyList.Count != 0)
                 {
-                    foreach (string histoyItem in historyList)
+                    foreach (string historyItem in historyList)
                     {
-                        writer.WriteLine(histoyItem);
+                        writer.WriteLine(historyItem);
                     }
                 }
             }

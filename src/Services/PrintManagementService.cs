@@ -172,15 +172,15 @@ namespace MelteRel.ApplicationBase.Common.Services
                         if (dtm == null)
                             return string.Empty;
 
-                        int coundOfStandardFunction = dtmProxy.DTMFunctions.StandardFunctions.Length;
-                        int coundOfFunction = dtmProxy.DTMFunctions.Functions.Length;
+                        int countOfStandardFunctions = dtmProxy.DTMFunctions.StandardFunctions.Length;
+                        int countOfFunctions = dtmProxy.DTMFunctions.Functions.Length;
 
                         OEMFDTContainer.Runtime.Xml.DTMStandardFunction[] ListOfStandardFunctions = dtmProxy.DTMFunctions.StandardFunctions;
                         OEMFDTContainer.Runtime.Xml.DTMFunction[] ListOfFunctions = dtmProxy.DTMFunctions.Functions;
                         // Standard functions are queried before other functions. documents is a
                         // Dictionary, so a FunctionID appearing twice across both lists makes Add
                         // throw ArgumentException.
-                        for (int i = 0; i < coundOfStandardFunction; i++) // Analysis the documentation of StandardFunction
+                        for (int i = 0; i < countOfStandardFunctions; i++) // Analysis the documentation of StandardFunction
                         {
                             if (ListOfStandardFunctions[i].IsPrintable)
                             {
@@ -191,7 +191,7 @@ namespace MelteRel.ApplicationBase.Common.Services
                             }
                         }
 
-                        for (int i = 0; i < coundOfFunction; i++) // Analysis the documentation of Function
+                        for (int i = 0; i < countOfFunctions; i++) // Analysis the documentation of Function
                         {
                             if (ListOfFunctions[i].IsPrintable)
                             {

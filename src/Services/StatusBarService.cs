@@ -93,7 +93,7 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         public void Initialize()
         {
-            // Initilaize
+            // Initialize
             ctlDataSource.Size = new System.Drawing.Size(20,16);
             ctlDataDevice.Size = new System.Drawing.Size(20,16);
             ctlInstanceDataset.Size = new System.Drawing.Size(20,16);
@@ -233,7 +233,7 @@ namespace MelteRel.ApplicationBase.Common.Services
         /// Reads every status key once from the given context and applies it, so the areas match
         /// the context before any change arrives.
         /// </summary>
-        private void LoadIntialData(String contextId)
+        private void LoadInitialData(String contextId)
         {
             this.UpdateStatusInformation(GetStatusItemInfo(@"Status.ConnexionState_Area.label.Font.Color", contextId));
             this.UpdateStatusInformation(GetStatusItemInfo(@"Status.ConnexionState_Area.icon.Path", contextId));
@@ -263,7 +263,7 @@ namespace MelteRel.ApplicationBase.Common.Services
         }
 
         /// <summary>
-        /// Each key here is also read in LoadIntialData, plus Enable_OK_Button, which
+        /// Each key here is also read in LoadInitialData, plus Enable_OK_Button, which
         /// UpdateStatusInformation has no case for.
         /// </summary>
         private void RegisterCallbacks(String contextId)
@@ -641,7 +641,7 @@ namespace MelteRel.ApplicationBase.Common.Services
             if (e.Context.ContextId == "FDT")
                 return;
             // register all
-            this.LoadIntialData(e.Context.ContextId);
+            this.LoadInitialData(e.Context.ContextId);
             this.RegisterCallbacks(e.Context.ContextId);
         }
 

@@ -75,13 +75,13 @@ namespace MelteRel.ApplicationBase.Common.Views
                 // Extra height besides the message itself: header height and bottom padding (only
                 // when a heading is set), plus the form and panel top padding. Example: 20 + 5 + 3
                 // + 2 = 30.
-                int maxHeightDifferntial = 0;
+                int maxHeightDifferential = 0;
                 if (!string.IsNullOrEmpty(this.lblHeader.Text))
                 {
-                    maxHeightDifferntial += (this.lblHeader.Height + this.lblHeader.Padding.Bottom);
+                    maxHeightDifferential += (this.lblHeader.Height + this.lblHeader.Padding.Bottom);
                 }
-                maxHeightDifferntial += this.Padding.Top;
-                maxHeightDifferntial += this.flowLayoutPanel1.Padding.Top;
+                maxHeightDifferential += this.Padding.Top;
+                maxHeightDifferential += this.flowLayoutPanel1.Padding.Top;
                 // Text shorter than half the panel gets 10 pixels of top padding. Example: panel
                 // 80, text 30 < 40.
                 if (size.Height < (this.flowLayoutPanel1.Height / 2))
@@ -93,7 +93,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 {
                     // Only the height changes. Example: form 200, message label 120, differential
                     // 30, panel 80 gives 200 + 120 + 30 - 80 = 270.
-                    this.Size = new Size(this.Width, this.Height + this.lblMessage.Height + maxHeightDifferntial - originalMessageHeight) ;
+                    this.Size = new Size(this.Width, this.Height + this.lblMessage.Height + maxHeightDifferential - originalMessageHeight) ;
                 }
             }
         }
@@ -232,8 +232,8 @@ namespace MelteRel.ApplicationBase.Common.Views
         void AlignButtonToHorizontallyCenter(int buttonWidth)
         {
             
-            int pnlBottomWitdh = pnlLeftBottom.Width +  ((pnlBottom.Width / 2 )  + (buttonWidth / 2)) - (pnlLeftBottom.Width / 2);
-            this.flowPanelButton.Width = pnlBottomWitdh;
+            int pnlBottomWidth = pnlLeftBottom.Width +  ((pnlBottom.Width / 2 )  + (buttonWidth / 2)) - (pnlLeftBottom.Width / 2);
+            this.flowPanelButton.Width = pnlBottomWidth;
         }
         /// <summary>
         /// Null is ignored. Has an effect only when Buttons is OK or OKCancel.

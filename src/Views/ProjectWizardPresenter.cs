@@ -162,9 +162,9 @@ namespace MelteRel.ApplicationBase.Common.Views
         {
             var deviceInfos = new List<DeviceTypeInfo>();
             // load devices which match with DTM supported protocols
-           var protoclsList = ProtocolService.BusProtocols;
+           var protocolsList = ProtocolService.BusProtocols;
             // Only DTMType.Both types are kept. A type returned for two protocols is added once.
-            foreach (var protocol in protoclsList)
+            foreach (var protocol in protocolsList)
             {
                 var list = CatalogService.QueryForDeviceTypeRequiringProtocol(protocol);
                 foreach (DeviceTypeInfo deviceInfo in list)
