@@ -75,7 +75,7 @@ namespace MelteRel.ApplicationBase.Common
         /// Matches any character outside ASCII letters and digits; one match rejects the whole
         /// entry.
         /// </summary>
-        readonly Regex isnumber = new Regex("[^a-zA-Z0-9]");
+        readonly Regex nonAlphanumeric = new Regex("[^a-zA-Z0-9]");
 
         System.ComponentModel.IContainer components;
         Label label1;
@@ -196,7 +196,7 @@ namespace MelteRel.ApplicationBase.Common
             bool isValid = false;
             if (txtBox != null)
             {
-                isValid = !this.isnumber.IsMatch(txtBox.Text);
+                isValid = !this.nonAlphanumeric.IsMatch(txtBox.Text);
                 if (!isValid)
                 {
                     txtBox.ResetText();

@@ -334,12 +334,12 @@ namespace MelteRel.ApplicationBase.Common
         /// <returns>string for File type</returns>
         public static string GetFileTypes(string Filename)
         {
-            string MimeType = UNKNOWN_MIMETYPE;
+            string fileType = UNKNOWN_MIMETYPE;
             try
             {
-                string FileNameExtension = Path.GetExtension(Filename).ToLower(System.Globalization.CultureInfo.CurrentCulture);
+                string fileNameExtension = Path.GetExtension(Filename).ToLower(System.Globalization.CultureInfo.CurrentCulture);
 
-                using (Microsoft.Win32.RegistryKey serverIdKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(FileNameExtension))
+                using (Microsoft.Win32.RegistryKey serverIdKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(fileNameExtension))
                 {
                     if (serverIdKey != null)
                     {
@@ -350,7 +350,7 @@ namespace MelteRel.ApplicationBase.Common
                         {
                             if (regKey != null)
                             {
-                                MimeType = regKey.GetValue("").ToString();
+                                fileType = regKey.GetValue("").ToString();
                             }
                         }
                     }
@@ -358,7 +358,7 @@ namespace MelteRel.ApplicationBase.Common
             }
             catch
             { }
-            return MimeType;
+            return fileType;
         }
 
         /// <summary>
@@ -375,15 +375,15 @@ namespace MelteRel.ApplicationBase.Common
                 {
                     FileInfo fileData = new FileInfo(fileName);
 
-                    Win32Types.SHFILEINFO FilesInfo = new Win32Types.SHFILEINFO();
+                    Win32Types.SHFILEINFO shellFileInfo = new Win32Types.SHFILEINFO();
                     // The small shell icon for the file is requested; the handle is returned in
                     // hIcon.
-                    NativeMethods.SHGetFileInfo(fileData.FullName, 0, ref FilesInfo, (uint)Marshal.SizeOf(FilesInfo), Win32Types.ShellFileGetAttributesFlags.SHGFI_ICON | Win32Types.ShellFileGetAttributesFlags.SHGFI_SMALLICON);
+                    NativeMethods.SHGetFileInfo(fileData.FullName, 0, ref shellFileInfo, (uint)Marshal.SizeOf(shellFileInfo), Win32Types.ShellFileGetAttributesFlags.SHGFI_ICON | Win32Types.ShellFileGetAttributesFlags.SHGFI_SMALLICON);
 
                     // This is null when the file is missing. The icon is copied, so the shell's
                     // handle, which the copy does not need, is destroyed.
-                    extractedImage = (Icon)Icon.FromHandle(FilesInfo.hIcon).Clone();
-                    NativeMethods.DestroyIcon(FilesInfo.hIcon);
+                    extractedImage = (Icon)Icon.FromHandle(shellFileInfo.hIcon).Clone();
+                    NativeMethods.DestroyIcon(shellFileInfo.hIcon);
                 }
             }
             catch

@@ -107,21 +107,21 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
         public override bool Execute(object args)
         {
-            Interface.Helpers.IProtectionVersionInfo ProtectionInformation;
+            Interface.Helpers.IProtectionVersionInfo protectionInformation;
             try
             {
                 Stopwatch sw = new Stopwatch();
                 sw.Start();
-                ProtectionInformation = StorageService.GetProtectionInformation(filePath);
-                if (ProtectionInformation == null)
+                protectionInformation = StorageService.GetProtectionInformation(filePath);
+                if (protectionInformation == null)
                 {
                     throw new Exception("Project File is Corrupt!");
                 }
-                if (ProtectionInformation.ProtectionType == Interface.Helpers.ProtectionType.PasswordProtection)
+                if (protectionInformation.ProtectionType == Interface.Helpers.ProtectionType.PasswordProtection)
                 {
-                    using (Views.EnterPassword enterPassword = new Views.EnterPassword(Utility.GetClearText(ProtectionInformation.ProtectionHash), true))
+                    using (Views.EnterPassword enterPassword = new Views.EnterPassword(Utility.GetClearText(protectionInformation.ProtectionHash), true))
                     {
-                        DialogResult dlgResult = enterPassword.ShowDialog2(ShellService.GetShellHandle());
+                        DialogResult dlgResult = enterPassword.ShowDialogOnTop(ShellService.GetShellHandle());
                         ShellService.RefreshMainClientArea();
                         if (dlgResult == DialogResult.Cancel)
                         {
@@ -153,9 +153,9 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
 
 
-            if (!string.IsNullOrEmpty(ProtectionInformation.ProjectFileVersion))
+            if (!string.IsNullOrEmpty(protectionInformation.ProjectFileVersion))
             {
-                System.Version ver = new Version(ProtectionInformation.ProjectFileVersion);
+                System.Version ver = new Version(protectionInformation.ProjectFileVersion);
                 System.Version currentVersion = new Version("1.0.0.0");
                 if (ver.Major > currentVersion.Major)
                 {
@@ -177,16 +177,16 @@ namespace MelteRel.ApplicationBase.Common.Actions
             ActionEventArgs<string> actionArgs = args as ActionEventArgs<string>;
             if (actionArgs != null)
             {
-                bool flag;
+                bool success;
                 try
                 {
                     filePath = actionArgs.Data;
                     this.isExecuting = true;
-                    flag = Execute(args);
+                    success = Execute(args);
                 }
                 catch
                 {
-                    flag = false;
+                    success = false;
                     actionArgs.ActionState = ActionState.NotExecutable;
                 }
                 finally
@@ -194,7 +194,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     filePath = string.Empty;
                     this.isExecuting = false;
                 }
-                actionArgs.Cancel = !flag;
+                actionArgs.Cancel = !success;
             }
         }
 

@@ -1052,8 +1052,8 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                             if (info.Attributes[ATTRIB_COLID] != null)
                             {
                                 string val = info.Attributes[ATTRIB_VALUE] == null ? null : info.Attributes[ATTRIB_VALUE].Value;
-                                string parameterNode = info.Attributes[ATTRIB_COLID].Value;
-                                param.AddRow(parameterNode, val);
+                                string columnId = info.Attributes[ATTRIB_COLID].Value;
+                                param.AddRow(columnId, val);
                             }
                         }
 

@@ -67,7 +67,7 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
                 using (System.IO.StreamReader reader = new System.IO.StreamReader(schemaFilePath))
                     schema = XmlSchema.Read(reader, null);
                 doc.Schemas.Add(schema);
-                doc.Validate(delegate(object sender, ValidationEventArgs args2) 
+                doc.Validate(delegate(object sender, ValidationEventArgs args) 
                 {
                     validationStatus = false; 
                 });

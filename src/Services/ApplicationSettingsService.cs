@@ -21,7 +21,7 @@ namespace MelteRel.ApplicationBase.Common.Services
         #region Fields
 
         private readonly List<SettingsBase> settingsProviders = new List<SettingsBase>();
-        private MelteRel.ApplicationBase.Common.DataObjects.ToolHostSettings ser = new ToolHostSettings();
+        private MelteRel.ApplicationBase.Common.DataObjects.ToolHostSettings toolHostSettings = new ToolHostSettings();
         private ILookAndFeel lookandFeelService;
         private WorkItem rootWorkItem;
 

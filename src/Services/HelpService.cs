@@ -282,16 +282,16 @@ namespace MelteRel.ApplicationBase.Common.Services
         int locId = ci.LCID;
         
         // The DTM's help menu XML, kept in the FDT container's catalog.
-        string path = DTMCatalog.GetHelp(dtmName, locId);
+        string helpXml = DTMCatalog.GetHelp(dtmName, locId);
         
-        if (String.IsNullOrEmpty(path))
+        if (String.IsNullOrEmpty(helpXml))
         {
             return null;
         }
 
         ToolStripMenuItem rootHelpMenu = null;
 
-        StringReader stringReader = new StringReader(path);
+        StringReader stringReader = new StringReader(helpXml);
         try
         {
             XmlSerializer deserializer = new XmlSerializer(typeof(HelpProviders));

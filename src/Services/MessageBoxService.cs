@@ -42,7 +42,7 @@ namespace MelteRel.ApplicationBase.Common.Services
                 view.MessageText = message;
                 view.ButtonIcon = GetIcon(icon);
                 Form owner = Form.ActiveForm;
-                return owner != null ? view.ShowDialog2(owner) : view.ShowDialog();
+                return owner != null ? view.ShowDialogOnTop(owner) : view.ShowDialog();
             }
         }
 

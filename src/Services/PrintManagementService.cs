@@ -185,9 +185,9 @@ namespace MelteRel.ApplicationBase.Common.Services
                             if (ListOfStandardFunctions[i].IsPrintable)
                             {
                                 string functionKeyId = ListOfStandardFunctions[i].FunctionID.ToString();
-                                string documentaries = dtmProxy.GetDocumentation(functionKeyId);
+                                string documentation = dtmProxy.GetDocumentation(functionKeyId);
 
-                                documents.Add(functionKeyId, documentaries);
+                                documents.Add(functionKeyId, documentation);
                             }
                         }
 
@@ -196,16 +196,16 @@ namespace MelteRel.ApplicationBase.Common.Services
                             if (ListOfFunctions[i].IsPrintable)
                             {
                                 string functionKeyId = ListOfFunctions[i].FunctionID.ToString();
-                                string documentaries = dtmProxy.GetDocumentation(functionKeyId);
+                                string documentation = dtmProxy.GetDocumentation(functionKeyId);
 
-                                documents.Add(functionKeyId, documentaries);
+                                documents.Add(functionKeyId, documentation);
                             }
                         }
 
  
 
 
-                        bool isNotLoadSoMove_Modbus19 = false;
+                        bool rootLoaded = false;
                         rootDocument = new XmlDocument();
                         // With no resolver, DTDs and external entities referenced by the
                         // DTM-supplied XML are not fetched.
@@ -223,10 +223,10 @@ namespace MelteRel.ApplicationBase.Common.Services
                         // information, which every entry repeats, is kept once.
                         foreach (KeyValuePair<string, string> documentInfo in documents)
                         {
-                            if (!isNotLoadSoMove_Modbus19)
+                            if (!rootLoaded)
                             {
                                 rootDocument.LoadXml(documentInfo.Value);
-                                isNotLoadSoMove_Modbus19 = true;
+                                rootLoaded = true;
                             }
                             else
                             {

@@ -130,22 +130,22 @@ namespace MelteRel.ApplicationBase.Common.Services
                     // These state entries keep the user's last toolbar and status bar choice. A
                     // missing entry means shown. Any value stored there must be a bool or the
                     // casts below throw.
-                    object temp1 = workItem.RootWorkItem.State["ViewMainToolbar"];
-                    object temp2 = workItem.RootWorkItem.State["ViewStatusbar"];
+                    object viewMainToolbar = workItem.RootWorkItem.State["ViewMainToolbar"];
+                    object viewStatusbar = workItem.RootWorkItem.State["ViewStatusbar"];
                     if (value)
                     {
-                        if (temp1 != null)
+                        if (viewMainToolbar != null)
                         {
-                            handle.MainToolStrip.Visible = (bool)temp1;
+                            handle.MainToolStrip.Visible = (bool)viewMainToolbar;
                         }
                         else
                         {
                             handle.MainToolStrip.Visible = true;
                         }
 
-                        if (temp2 != null)
+                        if (viewStatusbar != null)
                         {
-                            handle.MainStatusStrip.Visible = (bool)temp2;
+                            handle.MainStatusStrip.Visible = (bool)viewStatusbar;
                         }
                         else
                         {

@@ -95,7 +95,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         /// <summary>
         /// Shows the dialog modally over the given control.
         /// </summary>
-        public DialogResult ShowDialog2(Control ctl)
+        public DialogResult ShowDialogOnTop(Control ctl)
         {
             return this.ShowDialog(ctl);
         }

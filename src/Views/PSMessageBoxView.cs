@@ -372,18 +372,18 @@ namespace MelteRel.ApplicationBase.Common.Views
         /// When the owner is a Form, activating the owner moves focus back to this box while it is
         /// shown. Other owners get a plain ShowDialog.
         /// </summary>
-        public DialogResult ShowDialog2(Control ctl)
+        public DialogResult ShowDialogOnTop(Control ctl)
         {
-            Form f1 = ctl as Form;
-            if (f1 != null)
+            Form ownerForm = ctl as Form;
+            if (ownerForm != null)
             {
-                f1.Activated += new EventHandler(PSMessageBoxView_Activated);
+                ownerForm.Activated += new EventHandler(PSMessageBoxView_Activated);
             }
 
             DialogResult result = this.ShowDialog(ctl);
-            if (f1 != null)
+            if (ownerForm != null)
             {
-                f1.Activated -= new EventHandler(PSMessageBoxView_Activated);
+                ownerForm.Activated -= new EventHandler(PSMessageBoxView_Activated);
             }
             return result;
         }

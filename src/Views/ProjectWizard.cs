@@ -264,16 +264,16 @@ namespace MelteRel.ApplicationBase.Common.Views
                     using (var nameFont = new Font("Tahoma", 8, FontStyle.Bold, GraphicsUnit.Point))
                     {
                         Size size = TextRenderer.MeasureText(deviceInfo.Name, nameFont);
-                        int width1 = size.Width;
-                        int width2 = TextRenderer.MeasureText(deviceInfo.Vendor.Name, nameFont).Width;
+                        int nameWidth = size.Width;
+                        int vendorWidth = TextRenderer.MeasureText(deviceInfo.Vendor.Name, nameFont).Width;
                         // Width is the wider of the name and the vendor name, never below
                         // TOOLTIP_WIDTH, plus 50 for the 40 px text offset. For example, a 90 px
                         // name and a 140 px vendor give 190 × 60, and both under 125 give 175 ×
                         // 60.
-                        int w = (width1 > width2) ? width1 : width2;
-                        w = (w > TOOLTIP_WIDTH) ? w : TOOLTIP_WIDTH;
+                        int width = (nameWidth > vendorWidth) ? nameWidth : vendorWidth;
+                        width = (width > TOOLTIP_WIDTH) ? width : TOOLTIP_WIDTH;
 
-                        e.ToolTipSize = new Size(w + 50, 60);
+                        e.ToolTipSize = new Size(width + 50, 60);
                     }
                 }
             }
@@ -304,7 +304,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 var selCtrl = selectedDevice;
                 if (selCtrl != null && selCtrl.Tag != null)
                 {
-                    var status = (bool) selCtrl.ExtendedTag;
+                    var usesComm = (bool) selCtrl.ExtendedTag;
                     var deviceTypeInfo = selCtrl.Tag as DeviceTypeInfo;
 
                     var result = presenter.ValidateInstance(deviceTypeInfo);
@@ -319,7 +319,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                     // When ExtendedTag is true on the device page, NavigateScreen runs and its
                     // topology window switches activeScreen to Topology. The same button then
                     // calls Create.
-                    if (status && activeScreen == WizardPageEnum.Devices)
+                    if (usesComm && activeScreen == WizardPageEnum.Devices)
                     {
                         presenter.NavigateScreen(activeScreen, deviceTypeInfo);
                     }
