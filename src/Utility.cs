@@ -73,7 +73,7 @@ namespace MelteRel.ApplicationBase.Common
             if (img.Size.Width > minImageWidth && img.Width > 0 && img.Height > 0)
             {
                 // Resize the Image.
-                int imagHeightSmall = (int)(minImageWidth * ((float)img.Height / (float)img.Width));
+                int imagHeightSmall = (int)(minImageWidth * ((float)img.Height / img.Width));
                 ImageSize = new Size(minImageWidth, imagHeightSmall);
             }
             Image myThumbnail = img.GetThumbnailImage(ImageSize.Width, ImageSize.Height, myCallback, IntPtr.Zero);
@@ -700,16 +700,16 @@ namespace MelteRel.ApplicationBase.Common
             // Width is fitted first and height only if that overflows. For a 48x48 box, 200x100
             // gives ratio 0.24, so the result is 48x24. For 100x200, 0.48 would make the height
             // 96, so height is fitted instead: 200 goes to 48 with ratio 0.24, giving 24x48.
-            float ratio = ((float)maxWidth / (float)newWidth);
-            if (((float)newHeight * ratio) <= maxHeight)
+            float ratio = ((float)maxWidth / newWidth);
+            if ((newHeight * ratio) <= maxHeight)
             {
-                newHeight = (int)((float)newHeight * ratio);
+                newHeight = (int)(newHeight * ratio);
                 
                     return new Size(maxWidth, newHeight);
                 
             }
-            ratio = ((float)maxHeight / (float)newHeight);
-            newWidth = (int)((float)newWidth * ratio);
+            ratio = ((float)maxHeight / newHeight);
+            newWidth = (int)(newWidth * ratio);
             
                 return new Size(newWidth, maxHeight);
         }
@@ -858,7 +858,7 @@ namespace MelteRel.ApplicationBase.Common
         internal static MessageBoxOptions GetMessageBoxOptions()
         {
             // Zero means no options, which gives the default left-to-right message box.
-            MessageBoxOptions options = (MessageBoxOptions)0;
+            MessageBoxOptions options = 0;
             if (System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
             {
                 options = options | MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading;

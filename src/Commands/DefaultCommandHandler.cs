@@ -623,7 +623,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
         {
             // Make sure to update the form on the UI Thread.
             UpdateDeviceSyncState update = UpdateMenuSyncStates;
-            ShellForm shellForm = ShellUIService.GetShellHandle() as ShellForm;
+            ShellForm shellForm = ShellUIService.GetShellHandle();
             if (shellForm.InvokeRequired)
             {
                 // UpdateDeviceSyncState is the delegate type needed for BeginInvoke on the shell
@@ -801,7 +801,7 @@ namespace MelteRel.ApplicationBase.Common.Commands
         {
             // Opens the default connection point's DTM, moves it offline and disposes the proxy.
             // The flag is set afterwards so that the following sync loss skips DisConnect.
-            using(var proxy = ((IDeviceBase)ProjectService.DefaultConnectionPoint).DTMListItem.OpenDTM())
+            using(var proxy = ProjectService.DefaultConnectionPoint.DTMListItem.OpenDTM())
             {
                 ((OEMFDTContainer.Runtime.IProxyBaseOnline)proxy).GoOffline(true);
             }

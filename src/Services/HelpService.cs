@@ -106,14 +106,14 @@ namespace MelteRel.ApplicationBase.Common.Services
           {
               // contextId is passed as a topic id string, so it must match an id mapped inside the
               // chm.
-              Help.ShowHelp((Control)null, path, HelpNavigator.TopicId, contextId);
+              Help.ShowHelp(null, path, HelpNavigator.TopicId, contextId);
           }else if (!String.IsNullOrEmpty(helpTopic))
           {
-              Help.ShowHelp((Control)null, path, helpTopic);
+              Help.ShowHelp(null, path, helpTopic);
           }
           else
           {
-              Help.ShowHelp((Control) null, path, HelpNavigator.Topic,
+              Help.ShowHelp(null, path, HelpNavigator.Topic,
                   "FDT_-_SoMove_Lite_Online_Help_D-SE-0019013.htm");
           }
       }

@@ -58,7 +58,7 @@ namespace MelteRel.ApplicationBase.Common.Services
     {
       // The filter is installed before property injection sets WorkItem and ActionCatalog, so
       // until then the listener's WorkItem is null.
-      System.Windows.Forms.Application.AddMessageFilter((KeyBoardListener) keyListener);
+      System.Windows.Forms.Application.AddMessageFilter(keyListener);
     }
     #endregion
   }

@@ -631,7 +631,7 @@ namespace MelteRel.ApplicationBase.Common.Services
             // thread that created them.
             UpdateStatusData updateStatus = UpdateStatusInformation;
             // Call the controls thread from the background thread using BeginInvoke method
-            ((Control)this.shellUIService.GetShellHandle()).BeginInvoke(updateStatus, args.Data);
+            this.shellUIService.GetShellHandle().BeginInvoke(updateStatus, args.Data);
         }
 
         [EventSubscription("DeviceContextAdded")]

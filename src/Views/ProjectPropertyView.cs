@@ -62,7 +62,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             set
             {
                 this.presenter = value;
-                this.presenter.View = (IProjectProperty)this;
+                this.presenter.View = this;
             }
         }
 
@@ -209,8 +209,8 @@ namespace MelteRel.ApplicationBase.Common.Views
                 workspaceInfo.AcceptButton = this.btnOK;
                 // With a Factor.Width of 1.25, the width becomes 380 × 1.25 = 475 pixels. The
                 // result is rounded to the nearest whole pixel.
-                workspaceInfo.Width = (int)Math.Round((float)parentWidth * Factor.Width);
-                workspaceInfo.Height = (int)Math.Round((float)parentHeight * Factor.Height);
+                workspaceInfo.Width = (int)Math.Round(parentWidth * Factor.Width);
+                workspaceInfo.Height = (int)Math.Round(parentHeight * Factor.Height);
                 workspaceInfo.AllowResize = false;
             }
             return workspaceInfo;

@@ -207,7 +207,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 presenter = value;
                 // Setting View triggers the presenter's OnViewSet, which calls DisplayInfo, so
                 // toolHostingData is loaded during injection, before OnLoad.
-                presenter.View = (IToolHostingView)this;
+                presenter.View = this;
             }
         }
 
