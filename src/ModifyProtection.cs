@@ -228,9 +228,9 @@ namespace MelteRel.ApplicationBase.Common
                     this.EnableOkButton();
                 }
             }
-            // At 20 characters focus moves to the confirmation box. This runs even after a
-            // rejected entry.
-            if (txtNewPassword.Text.Length == 20)
+            // When the box is full (MaxLength, 20 characters) focus moves to the confirmation box.
+            // This runs even after a rejected entry.
+            if (txtNewPassword.Text.Length == txtNewPassword.MaxLength)
             {
                 txtConfirmPassword.Focus();
             }
@@ -277,8 +277,8 @@ namespace MelteRel.ApplicationBase.Common
                     this.EnableOkButton();
                 }
             }
-            // At 20 characters focus moves to the new password box.
-            if (txtOldPassword.Text.Length == 20)
+            // When the box is full (MaxLength, 20 characters) focus moves to the new password box.
+            if (txtOldPassword.Text.Length == txtOldPassword.MaxLength)
             {
                 txtNewPassword.Focus();
             }

@@ -18,10 +18,10 @@ namespace MelteRel.ApplicationBase.Common.Services
     {
       switch (m.Msg)
       {
-        // 0x100 is WM_KEYDOWN and 112 is the virtual-key code for F1, so every F1 press opens help
+        // 0x100 is WM_KEYDOWN and the key is in WParam, so every F1 press opens help
         // topic id "120".
         case 0x100:
-          if (m.WParam.ToInt32() == 112)
+          if (m.WParam.ToInt32() == (int)Keys.F1)
           {
             IHelpService helpService = WorkItem.Services.Get<IHelpService>();
             if (helpService != null)

@@ -42,11 +42,11 @@ namespace MelteRel.ApplicationBase.Common.Views
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
     protected override void WndProc(ref Message m)
     {
-      const int WM_SYSTEMCOMMAND = 0x112;
+      const int WM_SYSCOMMAND = 0x112;
       const int SC_CLOSE = 0xF060;
 
       // Set before base.WndProc, because that call raises FormClosing.
-      if ((m.Msg == WM_SYSTEMCOMMAND) && (((int)m.WParam) == SC_CLOSE))
+      if ((m.Msg == WM_SYSCOMMAND) && (((int)m.WParam) == SC_CLOSE))
       {
         _closeClick = true;
       }
