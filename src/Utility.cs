@@ -76,8 +76,7 @@ namespace MelteRel.ApplicationBase.Common
                 int imagHeightSmall = (int)(minImageWidth * ((float)img.Height / img.Width));
                 ImageSize = new Size(minImageWidth, imagHeightSmall);
             }
-            Image myThumbnail = img.GetThumbnailImage(ImageSize.Width, ImageSize.Height, myCallback, IntPtr.Zero);
-            return myThumbnail;
+            return img.GetThumbnailImage(ImageSize.Width, ImageSize.Height, myCallback, IntPtr.Zero);
         }
 
             /// <summary>

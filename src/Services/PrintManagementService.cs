@@ -259,8 +259,7 @@ namespace MelteRel.ApplicationBase.Common.Services
  
 
                 // Get the Xml Document as XML
-                string xml = rootDocument.OuterXml;
-                return xml;
+                return rootDocument.OuterXml;
             }
         }
 

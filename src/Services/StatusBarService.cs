@@ -337,8 +337,7 @@ namespace MelteRel.ApplicationBase.Common.Services
             {
                 IPropertyProvider propertyProvider = deviceContext.GetPropertyProvider();
                 String data = propertyProvider.GetProperty(statusItem);
-                KeyValuePair<string, string> keyVal = new KeyValuePair<string, string>(statusItem, data);
-                return keyVal;
+                return new KeyValuePair<string, string>(statusItem, data);
             }
 
             // The default pair has a null key and a null value. No case in UpdateStatusInformation
