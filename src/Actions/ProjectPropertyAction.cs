@@ -97,7 +97,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
         public void OnProjectClosed(object sender, ProjectEventArgs args)
         {
             WorkItem.Commands["SoMove::File::ProjectProperties"].Status = CommandStatus.Disabled;
-            WorkItem.Commands["SoMove::File::ProjectProperties"].Status = CommandStatus.Disabled;
             WorkItem.Commands["SoMove::File::Attachments"].Status = CommandStatus.Disabled;
             WorkItem.Commands["SoMove::File::ManageAttachments"].Status = CommandStatus.Disabled;
             WorkItem.Commands["SoMove::File::AttachFileLink"].Status = CommandStatus.Disabled;

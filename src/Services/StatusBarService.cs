@@ -141,7 +141,6 @@ namespace MelteRel.ApplicationBase.Common.Services
             this.ctlWarningStatus.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.ctlWarningStatus.Visible = false;
             this.ctlWarningStatus.BorderSides = System.Windows.Forms.ToolStripStatusLabelBorderSides.Right;
-            this.ctlWarningStatus.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.ctlWarningStatus.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // ctlConnectionState
             this.ctlConnectionState.Visible = false;
